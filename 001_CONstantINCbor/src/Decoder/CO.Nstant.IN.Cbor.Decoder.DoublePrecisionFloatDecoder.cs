@@ -1,0 +1,115 @@
+using Android.Runtime;
+using Java.IO;
+using Java.Interop;
+using System;
+
+namespace CO.Nstant.IN.Cbor.Decoder
+{
+	// Metadata.xml XPath class reference: path="/api/package[@name='co.nstant.in.cbor.decoder']/class[@name='DoublePrecisionFloatDecoder']"
+	[global::Android.Runtime.Register ("co/nstant/in/cbor/decoder/DoublePrecisionFloatDecoder", DoNotGenerateAcw=true)]
+	public class DoublePrecisionFloatDecoder : global::CO.Nstant.IN.Cbor.Decoder.AbstractDecoder
+	{
+		/// <summary>
+		/// Managed peer of the Java double-precision float decoder. This property hides the base
+		/// class_ref so calls resolve against
+		/// co/nstant/in/cbor/decoder/DoublePrecisionFloatDecoder.
+		/// </summary>
+		internal new static IntPtr class_ref {
+			get {
+				return _members.JniPeerType.PeerReference.Handle;
+			}
+		}
+
+		[global::System.Diagnostics.DebuggerBrowsable (global::System.Diagnostics.DebuggerBrowsableState.Never)]
+		[global::System.ComponentModel.EditorBrowsable (global::System.ComponentModel.EditorBrowsableState.Never)]
+		protected override IntPtr ThresholdClass {
+			get { return class_ref; }
+		}
+
+		[global::System.Diagnostics.DebuggerBrowsable (global::System.Diagnostics.DebuggerBrowsableState.Never)]
+		[global::System.ComponentModel.EditorBrowsable (global::System.ComponentModel.EditorBrowsableState.Never)]
+		protected override global::System.Type ThresholdType {
+			get { return typeof (DoublePrecisionFloatDecoder); }
+		}
+
+		/// <summary>
+		/// Built once on first request, as in AbstractDecoder.
+		/// </summary>
+		static Delegate cb_decode_I;
+#pragma warning disable 0169
+		static Delegate GetDecode_IHandler ()
+		{
+			if (cb_decode_I == null)
+				cb_decode_I = JNINativeWrapper.CreateDelegate ((Func<IntPtr, IntPtr, int, IntPtr>) n_Decode_I);
+			return cb_decode_I;
+		}
+
+		/// <summary>
+		/// Entry point when Java calls decode on an object whose managed subclass overrides Decode.
+		/// The incoming reference stays owned by the caller, and the result goes back as a new
+		/// local reference owned by Java.
+		/// </summary>
+		static IntPtr n_Decode_I (IntPtr jnienv, IntPtr native__this, int initialByte)
+		{
+			var __this = global::Java.Lang.Object.GetObject<CO.Nstant.IN.Cbor.Decoder.DoublePrecisionFloatDecoder> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+			return JNIEnv.ToLocalJniHandle (__this.Decode (initialByte));
+		}
+#pragma warning restore 0169
+
+		/// <summary>
+		/// This class has its own _members, so ids are looked up on this Java class; sharing the
+		/// base's would target the abstract class.
+		/// </summary>
+		static readonly JniPeerMembers _members = new XAPeerMembers ("co/nstant/in/cbor/decoder/DoublePrecisionFloatDecoder", typeof (DoublePrecisionFloatDecoder));
+		[global::System.Diagnostics.DebuggerBrowsable (global::System.Diagnostics.DebuggerBrowsableState.Never)]
+		[global::System.ComponentModel.EditorBrowsable (global::System.ComponentModel.EditorBrowsableState.Never)]
+		public override global::Java.Interop.JniPeerMembers JniPeerMembers {
+			get { return _members; }
+		}
+
+		protected DoublePrecisionFloatDecoder (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
+		{
+		}
+
+		// Metadata.xml XPath constructor reference: path="/api/package[@name='co.nstant.in.cbor.decoder']/class[@name='DoublePrecisionFloatDecoder']/constructor[@name='DoublePrecisionFloatDecoder' and count(parameter)=2 and parameter[1][@type='co.nstant.in.cbor.CborDecoder'] and parameter[2][@type='java.io.InputStream']]"
+		[global::Android.Runtime.Register (".ctor", "(Lco/nstant/in/cbor/CborDecoder;Ljava/io/InputStream;)V", "")]
+		public unsafe DoublePrecisionFloatDecoder (CO.Nstant.IN.Cbor.CborDecoder decoder, global::System.IO.Stream inputStream) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+		{
+			// Skip creation when the runtime is wrapping an existing Java object, which already
+			// has a handle. Continuing would create a second Java object.
+			if (Handle != IntPtr.Zero)
+				return;
+
+			IntPtr native_inputStream = global::Android.Runtime.InputStreamAdapter.ToLocalJniHandle (inputStream);
+			try {
+				JniArgumentValue* __args = stackalloc JniArgumentValue [2];
+				__args [0] = new JniArgumentValue ((decoder == null) ? IntPtr.Zero : ((global::Java.Lang.Object) decoder).Handle);
+				__args [1] = new JniArgumentValue (native_inputStream);
+				var __r = _members.InstanceMethods.StartCreateInstance ("(Lco/nstant/in/cbor/CborDecoder;Ljava/io/InputStream;)V", GetType (), __args);
+				// The handle is bound before FinishCreateInstance runs the Java constructor, so
+				// virtual calls made during construction reach this peer.
+				SetHandle (__r.Handle, JniHandleOwnership.TransferLocalRef);
+				_members.InstanceMethods.FinishCreateInstance ("(Lco/nstant/in/cbor/CborDecoder;Ljava/io/InputStream;)V", this, __args);
+			} finally {
+				JNIEnv.DeleteLocalRef (native_inputStream);
+				GC.KeepAlive (decoder);
+				GC.KeepAlive (inputStream);
+			}
+		}
+
+		// Metadata.xml XPath method reference: path="/api/package[@name='co.nstant.in.cbor.decoder']/class[@name='DoublePrecisionFloatDecoder']/method[@name='decode' and count(parameter)=1 and parameter[1][@type='int']]"
+		[Register ("decode", "(I)Lco/nstant/in/cbor/model/DoublePrecisionFloat;", "GetDecode_IHandler")]
+		public virtual unsafe CO.Nstant.IN.Cbor.Model.DoublePrecisionFloat Decode (int initialByte)
+		{
+			// The descriptor must name the exact Java return type, or the lookup fails at run
+			// time.
+			const string __id = "decode.(I)Lco/nstant/in/cbor/model/DoublePrecisionFloat;";
+			JniArgumentValue* __args = stackalloc JniArgumentValue [1];
+			__args [0] = new JniArgumentValue (initialByte);
+			var __rm = _members.InstanceMethods.InvokeVirtualObjectMethod (__id, this, __args);
+			// TransferLocalRef releases the local reference, and a null Java result comes back as
+			// null.
+			return global::Java.Lang.Object.GetObject<CO.Nstant.IN.Cbor.Model.DoublePrecisionFloat> (__rm.Handle, JniHandleOwnership.TransferLocalRef);
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace RaldeLin
+{
+    /// <summary>
+    /// Adds no behaviour to Entry; only the type differs.
+    /// </summary>
+    public class LoginEntry : Entry
+    {
+        public LoginEntry()
+        {
+        }
+    }
+}
