@@ -126,7 +126,7 @@ namespace RaldeLin
         /// <summary>
         /// 呼叫發佈版本有更新的提示
         /// </summary>
-        public static string can_be_updated = Resources.AppResources.can_be_updated;
+        public static string can_be_updated = RaldeLin.Resources.AppResources.can_be_updated;
 
         /// <summary>
         /// Get from php.
@@ -169,9 +169,9 @@ namespace RaldeLin
             // before any of them runs.
             app = this;
 #pragma warning disable CS0618 // 類型或成員已經過時
-            // This replaces the dictionary that InitializeComponent loaded from App.xaml, so any
-            // resource key a page looks up must exist in WhiteTheme.
-            Application.Current.Resources = Application.Current.Resources = new Styles.WhiteTheme();
+            // The theme is merged into the dictionary that InitializeComponent loaded from App.xaml,
+            // so both the theme's keys and App.xaml's keys resolve.
+            Application.Current.Resources.MergedDictionaries.Add(new Styles.WhiteTheme());
             AppTheme = "light";
 #pragma warning restore CS0618 // 類型或成員已經過時
             // Start-up routing: registered with a token goes to the main page, registered without
@@ -305,6 +305,10 @@ namespace RaldeLin
         /// </summary>
         public static void SetLog(string message)
         {
+            if (_Database != null)
+            {
+                _Database.InsertLog(new LogData { time = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"), message = message });
+            }
         }
 
         /// <summary>

@@ -9,7 +9,6 @@ using System.Threading;
 using Xamarin.Forms.Xaml;
 using System.Threading.Tasks;
 using RaldeLin.Interfaces;
-using RaldeLin.CustomControls;
 
 namespace RaldeLin
 {

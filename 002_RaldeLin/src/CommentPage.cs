@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace RaldeLin
 {
-    [XamlFilePath("View/CommentPage.xaml")]
     public partial class CommentPage : BasePage
     {
         public CommentPage(string appId, string initAppName, string appName, bool isFeedbackVisible)

@@ -1323,15 +1323,16 @@ namespace RaldeLin
                                 }
                                 if (galreriaAppData.app_id.Equals(appId))
                                 {
+                                    int oldButtonType = galreriaAppData.buttonType;
                                     galreriaAppData.buttonType = buttonType;
                                     data = galreriaAppData;
                                     appListData.Remove(galreriaAppData);
                                     appListData.RightTitle = string.Format(Resources.AppResources.app_count, appListData.Count);
                                     if (appListData.Count == 0)
                                     {
-                                        // The emptied section must not be reused as the insert
-                                        // target for the new type.
-                                        buttonTypeAppListData.Remove(buttonType);
+                                        // The emptied section's own entry (its old type) is
+                                        // dropped, so it is not reused as an insert target.
+                                        buttonTypeAppListData.Remove(oldButtonType);
                                         deleteAppListData = appListData;
                                         break;
                                     }
