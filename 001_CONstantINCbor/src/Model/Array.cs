@@ -58,7 +58,7 @@ namespace CO.Nstant.IN.Cbor.Model
         }
 
         [global::Android.Runtime.Register(".ctor", "()V", "")]
-        public Array() : base(IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+        public unsafe Array() : base(IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
         {
             // A handle that is already set means the Java side created this object and is
             // activating its managed peer. Building a second Java instance here would orphan one
