@@ -8,7 +8,7 @@ using RaldeLin.Droid;
 namespace RaldeLin.Droid
 {
     [Service(Name = "com.galreria.auth.data.MQTTJob",
-        Permission = Manifest.Permission.BindJobService)]
+        Permission = Android.Manifest.Permission.BindJobService)]
     public class MQTTJob : JobService
     {
         /// <summary>

@@ -3,6 +3,8 @@ using Android.Content;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(ScrollView), typeof(RaldeLin.Droid.ScrollbarDisabledRenderer))]
+
 namespace RaldeLin.Droid
 {
     public class ScrollbarDisabledRenderer : ScrollViewRenderer

@@ -4,6 +4,8 @@ using Xamarin.Forms;
 using RaldeLin.Droid;
 using Android.Widget;
 
+[assembly: ExportRenderer(typeof(RaldeLin.TalkRoomEditor), typeof(RaldeLin.Droid.TalkRoomEditorRenderer))]
+
 namespace RaldeLin.Droid
 {
     public class TalkRoomEditorRenderer : EditorRenderer

@@ -4,6 +4,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using RaldeLin.Droid;
 
+[assembly: ExportRenderer(typeof(RaldeLin.TalkRoomListView), typeof(RaldeLin.Droid.TalkRoomListViewRenderer))]
+
 namespace RaldeLin.Droid
 {
     /// <summary>

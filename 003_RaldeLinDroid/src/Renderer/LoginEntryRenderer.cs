@@ -4,6 +4,8 @@ using Xamarin.Forms.Platform.Android;
 using Android.Graphics.Drawables;
 using Android.Graphics;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(RaldeLin.LoginEntry), typeof(RaldeLin.Droid.Renderer.LoginEntryRenderer))]
+
 namespace RaldeLin.Droid.Renderer
 {
     public class LoginEntryRenderer: EntryRenderer

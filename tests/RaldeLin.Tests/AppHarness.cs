@@ -1,0 +1,163 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Android;
+using RaldeLin.Droid;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+namespace RaldeLin.Tests
+{
+    /// <summary>
+    /// Tests that start the app share its static state (and the device), so they run one at a
+    /// time, apart from every other test.
+    /// </summary>
+    [CollectionDefinition("App", DisableParallelization = true)]
+    public class AppCollection
+    {
+    }
+
+    /// <summary>
+    /// The app on the stand-in device, started the way stubs/AndroidHost starts it, and what a
+    /// user does with what is on screen.
+    /// </summary>
+    public static class AppHarness
+    {
+        private static string dataDir;
+
+        /// <summary>
+        /// A device with this app just installed: a new, empty data folder (the last one is
+        /// removed), and no network, so no request leaves the machine.
+        /// </summary>
+        public static void NewInstall()
+        {
+            string lastDataDir = dataDir;
+            dataDir = Path.Combine(Path.GetTempPath(), "raldelin-device-" + Guid.NewGuid().ToString("N"));
+            AndroidDevice.Reset(dataDir);
+            try
+            {
+                if (lastDataDir != null)
+                {
+                    Directory.Delete(lastDataDir, true);
+                }
+            }
+            catch (IOException)
+            {
+                // Work of the last app still writing there; the folder stays behind.
+            }
+            AndroidDevice.Install(typeof(MainActivity).Assembly);
+            AndroidDevice.NetworkConnected = false;
+        }
+
+        /// <summary>
+        /// The user taps the app's icon; returns the page on screen once there is one.
+        /// </summary>
+        public static Page Start()
+        {
+            AndroidDevice.Launch();
+            return WaitFor(() => AndroidDevice.Screen);
+        }
+
+        /// <summary>
+        /// The app's process ends and starts again from its icon, on the same device.
+        /// </summary>
+        public static Page Restart()
+        {
+            AndroidDevice.Kill();
+            return Start();
+        }
+
+        public static Page Screen
+        {
+            get { return AndroidDevice.Screen; }
+        }
+
+        /// <summary>
+        /// The shared code's platform services, as the running app has them.
+        /// </summary>
+        public static IRaldeLin Platform
+        {
+            get { return DependencyService.Get<IRaldeLin>(); }
+        }
+
+        /// <summary>
+        /// The element of the page on screen with this x:Name.
+        /// </summary>
+        public static T Find<T>(string name) where T : Element
+        {
+            return Screen.FindByName<T>(name);
+        }
+
+        /// <summary>
+        /// The visible element showing this text (null: none).
+        /// </summary>
+        public static Element FindText(string text)
+        {
+            return AndroidDevice.ScreenElements().FirstOrDefault(e => AndroidDevice.TextOf(e) == text);
+        }
+
+        /// <summary>
+        /// Taps the visible element showing this text: a button is clicked; anything else runs
+        /// the tap gesture of it or of the nearest parent that has one.
+        /// </summary>
+        public static void Tap(string text)
+        {
+            var element = FindText(text) ?? throw new InvalidOperationException("Nothing on screen shows \"" + text + "\"");
+            if (element is Button button)
+            {
+                button.SendClicked();
+                return;
+            }
+            for (var view = element as View; view != null; view = view.Parent as View)
+            {
+                var tap = view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
+                if (tap != null)
+                {
+                    tap.SendTapped(view);
+                    return;
+                }
+            }
+            throw new InvalidOperationException("\"" + text + "\" cannot be tapped");
+        }
+
+        /// <summary>
+        /// The alerts shown so far, oldest first.
+        /// </summary>
+        public static AlertArguments[] Alerts()
+        {
+            lock (AndroidDevice.Alerts)
+            {
+                return AndroidDevice.Alerts.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// Waits until condition holds; fails the test after the timeout.
+        /// </summary>
+        public static void WaitFor(Func<bool> condition, int timeoutMilliseconds = 5000)
+        {
+            WaitFor(() => condition() ? (object)true : null, timeoutMilliseconds);
+        }
+
+        /// <summary>
+        /// Waits until value gives something other than null, and returns it.
+        /// </summary>
+        public static T WaitFor<T>(Func<T> value, int timeoutMilliseconds = 5000) where T : class
+        {
+            var watch = Stopwatch.StartNew();
+            while (true)
+            {
+                T result = value();
+                if (result != null)
+                {
+                    return result;
+                }
+                Assert.True(watch.ElapsedMilliseconds < timeoutMilliseconds, "Timed out waiting");
+                Thread.Sleep(20);
+            }
+        }
+    }
+}
