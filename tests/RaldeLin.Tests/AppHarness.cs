@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Android;
+using CompanyServer;
 using RaldeLin.Droid;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -27,6 +28,18 @@ namespace RaldeLin.Tests
     public static class AppHarness
     {
         private static string dataDir;
+
+        /// <summary>
+        /// The company servers' stand-in, the proxy every request of this process goes through,
+        /// so that none leaves the machine.
+        /// </summary>
+        public static readonly AppStoreServer Server;
+
+        static AppHarness()
+        {
+            Server = AppStoreServer.Start();
+            Server.UseForThisProcess();
+        }
 
         /// <summary>
         /// A device with this app just installed: a new, empty data folder (the last one is
@@ -68,6 +81,41 @@ namespace RaldeLin.Tests
         {
             AndroidDevice.Kill();
             return Start();
+        }
+
+        /// <summary>
+        /// A new install, online, signed in as the user does it: staff number, the code the
+        /// server sent, authorize, Confirm; returns the main page.
+        /// </summary>
+        public static MainPage SignIn(string empNo = "E0001")
+        {
+            NewInstall();
+            AndroidDevice.NetworkConnected = true;
+            Start();
+            Type(empNo);
+            Tap(Text("confirm"));
+            WaitFor(() => Screen is VerifyPage);
+            Type(Server.VerifyCode(empNo));
+            Tap(Text("login"));
+            WaitFor(() => Screen is AuthorizePage && FindText(Text("login_success")) != null, 15000);
+            Tap(Text("confirm"));
+            return WaitFor(() => Application.Current.MainPage as MainPage, 15000);
+        }
+
+        /// <summary>
+        /// The app's text of this name (Resources/AppResources.resx).
+        /// </summary>
+        public static string Text(string name)
+        {
+            return new System.Resources.ResourceManager("RaldeLin.Resources.AppResources", typeof(App).Assembly).GetString(name);
+        }
+
+        /// <summary>
+        /// Types into the first text field of the page on screen.
+        /// </summary>
+        public static void Type(string text)
+        {
+            AndroidDevice.ScreenElements().OfType<InputView>().First().Text = text;
         }
 
         public static Page Screen
