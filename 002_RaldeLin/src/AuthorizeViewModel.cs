@@ -337,7 +337,7 @@ namespace RaldeLin
 
                 // The passwordless setup offer appears only when all four checks pass. "Internet"
                 // is matched as a substring of site.
-                if (ConfigUtility.CanShowFido() && AppId.Equals("YOUR_APP_ID") && !DependencyService.Get<IRaldeLin>().IsLoginByFido() && commonData.site.Contains("Internet"))
+                if (ConfigUtility.CanShowFido() && AppId.Equals("5833KPNxBYS") && !DependencyService.Get<IRaldeLin>().IsLoginByFido() && commonData.site.Contains("Internet"))
                 {
                     IsShowRegisterFido = true;
                 }

@@ -36,6 +36,9 @@ namespace RaldeLin.Droid
             DependencyService.Register<IPush, PushUtils>();
             DependencyService.Register<IFCM, FCMUtility>();
             DependencyService.Register<IQRCode, QRCodeUtils>();
+            DependencyService.Register<IFido, FidoUtils>();
+            // The push job runs now and then reschedules itself.
+            DependencyService.Get<IPush>().Connect();
             LoadApplication(createApp(Intent));
         }
 

@@ -257,9 +257,9 @@ namespace RaldeLin.Droid
                     }
                 }
 
-                // If the room is the current one, its unread count is reset right after being
+                // If the room is the one shown, its unread count is reset right after being
                 // raised, and the open chat gets the message.
-                if (talkMessageData.room_id.Equals(App.roomId))
+                if (talkMessageData.room_id.Equals(App.roomId) && App.isTalkRoomShow)
                 {
                     talkRoomData.no_read_count = 0;
                     database.UpdateTalkRoom(talkRoomData);

@@ -94,6 +94,7 @@ namespace RaldeLin.Droid
         public void Disconnect()
         {
             ((JobScheduler)RaldeLinAndroidManager.GetActivity().GetSystemService(Context.JobSchedulerService)).CancelAll();
+            MQTTManager.Disconnect();
         }
 
         public void RefreshNoReadCount()
@@ -101,8 +102,15 @@ namespace RaldeLin.Droid
             RefreshNoReadCount(RaldeLinAndroidManager.GetActivity());
         }
 
+        /// <summary>
+        /// The sum in the database, counted when not counted yet in this process.
+        /// </summary>
         public int GetNoReadCount()
         {
+            if (noReadCount == -1)
+            {
+                RefreshNoReadCount();
+            }
             return noReadCount;
         }
 

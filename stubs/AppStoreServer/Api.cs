@@ -3,8 +3,9 @@
 // site) and "versions" (newest first)), rooms (user, developer and messages), comments and installs.
 //
 // Data formats defined here (other stand-ins read them):
-// - Download of an app's file_path: a JSON text file, Content-Type application/vnd.android.package-archive,
-//   {"app_id","app_name","package_name","version_name","redirect_uri"}: what the installer registers.
+// - Download of an app's file_path: an APK (a zip, Content-Type application/vnd.android.package-archive)
+//   holding the AndroidManifest.xml text: package, versionName, an application with the meta-data "app.id"
+//   and a launcher activity (what the installer registers), and a classes.dex of app_size MB (zeros).
 //   icon_path (query ignored) and screens[].url serve a 1x1 PNG.
 // - FIDO (apim): RegisterFidoCheckUser answers {code:200, message, rpId, user:{id,name,displayName}, challenge,
 //   excludeCredentials:[{type:"public-key", id}]} (the user's saved credential ids); LoginFidoCheckUser answers
@@ -14,9 +15,12 @@
 // - Push: see AppStoreServer.Push / PushTopic.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
+using System.Xml.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -113,6 +117,7 @@ namespace CompanyServer
         const string ExpiredHeader = "Bearer realm=\"selmenia.com\",error=\"1003\",error_description=\"The access token is expired.\"";
         const string InvalidHeader = "Bearer realm=\"selmenia.com\",error=\"1001\",error_description=\"The access token is invalid.\"";
         const string LoginFidoCheckUserId = "0e7fd0cb-13f8-4135-9a01-aaa4be2e3480";
+        static readonly XNamespace android = "http://schemas.android.com/apk/res/android";
         static readonly byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
 
         public List<Staff> Staff { get; private set; }
@@ -525,9 +530,29 @@ namespace CompanyServer
             var app = Apps.FirstOrDefault(a => (string)a["file_path"] == path);
             if (app != null)
             {
-                var reply = Reply.Json(new { app_id = (string)app["app_id"], app_name = (string)app["app_name"], package_name = (string)app["package_name"], version_name = (string)app["app_version"], redirect_uri = (string)app["redirect_uri"] });
-                reply.Type = "application/vnd.android.package-archive";
-                return reply;
+                var manifest = new XElement("manifest", new XAttribute(XNamespace.Xmlns + "android", android), new XAttribute("package", (string)app["package_name"]), new XAttribute(android + "versionName", (string)app["app_version"]),
+                    new XElement("application", new XAttribute(android + "label", (string)app["app_name"]),
+                        new XElement("meta-data", new XAttribute(android + "name", "app.id"), new XAttribute(android + "value", (string)app["app_id"])),
+                        new XElement("activity", new XAttribute(android + "name", ".MainActivity"), new XElement("intent-filter",
+                            new XElement("action", new XAttribute(android + "name", "android.intent.action.MAIN")),
+                            new XElement("category", new XAttribute(android + "name", "android.intent.category.LAUNCHER"))))));
+                var apk = new MemoryStream();
+                using (var zip = new ZipArchive(apk, ZipArchiveMode.Create, true))
+                {
+                    using (var writer = new StreamWriter(zip.CreateEntry("AndroidManifest.xml").Open()))
+                    {
+                        writer.Write(manifest.ToString());
+                    }
+                    using (var dex = zip.CreateEntry("classes.dex").Open())
+                    {
+                        var block = new byte[1 << 20];
+                        for (int i = 0; i < int.Parse((string)app["app_size"]); i++)
+                        {
+                            dex.Write(block, 0, block.Length);
+                        }
+                    }
+                }
+                return new Reply { Type = "application/vnd.android.package-archive", Body = apk.ToArray() };
             }
             bool image = Apps.Any(a => ((string)a["icon_path"]).Split('?')[0] == path || a["screens"].Any(s => (string)s["url"] == path));
             return image ? new Reply { Type = "image/png", Body = png } : Reply.Text(404, "Not Found");

@@ -44,6 +44,8 @@ namespace CompanyServer
         TcpListener listener;
         MqttServer broker;
         readonly ConcurrentDictionary<TcpClient, bool> clients = new ConcurrentDictionary<TcpClient, bool>();
+        /// <summary>The topic each connected broker client subscribed to, by client id.</summary>
+        readonly ConcurrentDictionary<string, string> listeners = new ConcurrentDictionary<string, string>();
 
         /// <summary>Starts the proxy and the broker on free 127.0.0.1 ports, state from the seed file
         /// (seedPath, or the seed.json built into this assembly).</summary>
@@ -62,6 +64,19 @@ namespace CompanyServer
             var options = new MqttServerOptionsBuilder().WithDefaultEndpoint().WithDefaultEndpointPort(server.BrokerPort)
                 .WithDefaultEndpointBoundIPAddress(IPAddress.Loopback).WithDefaultEndpointBoundIPV6Address(IPAddress.None).WithPersistentSessions(true).Build();
             server.broker = new MqttServerFactory().CreateMqttServer(options);
+            server.broker.ClientSubscribedTopicAsync += e =>
+            {
+                server.listeners[e.ClientId] = e.TopicFilter.Topic;
+                return Task.CompletedTask;
+            };
+            server.broker.ClientDisconnectedAsync += e =>
+            {
+                if (e.DisconnectType != MqttClientDisconnectType.Takeover)
+                {
+                    server.listeners.TryRemove(e.ClientId, out _);
+                }
+                return Task.CompletedTask;
+            };
             server.broker.StartAsync().GetAwaiter().GetResult();
             return server;
         }
@@ -91,6 +106,12 @@ namespace CompanyServer
             }
             broker?.StopAsync(new MqttServerStopOptions()).GetAwaiter().GetResult();
             broker?.Dispose();
+        }
+
+        /// <summary>Whether a client is connected to the broker and subscribed to the staff member's pushes.</summary>
+        public bool IsListening(string empNo)
+        {
+            return listeners.Values.Contains(PushTopic(empNo));
         }
 
         /// <summary>The topic the pushes for one staff member go to.</summary>

@@ -1,7 +1,12 @@
 // Stand-in for the CarouselView.FormsPlugin control (the real plugin is not to be had here):
 // only the members MainPage.xaml and PhotoListPage.xaml set. It holds the selected position and
 // runs PositionSelectedCommand whenever the position changes, as the plugin's renderer does on a swipe.
+// It shows the page at the position, made from ItemTemplate with the item as its binding context;
+// like the renderer, which reads ItemsSource again when it lays out, it looks again whenever its
+// binding context reports a change (the list may have been filled in place).
 using System.Collections;
+using System.ComponentModel;
+using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
 
@@ -13,10 +18,11 @@ namespace CarouselView.FormsPlugin.Abstractions
         Vertical
     }
 
-    public class CarouselViewControl : View
+    public class CarouselViewControl : ContentView
     {
         public static readonly BindableProperty ItemsSourceProperty =
-            BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(CarouselViewControl));
+            BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(CarouselViewControl),
+                propertyChanged: (b, o, n) => ((CarouselViewControl)b).showPage());
 
         public static readonly BindableProperty ItemTemplateProperty =
             BindableProperty.Create(nameof(ItemTemplate), typeof(DataTemplate), typeof(CarouselViewControl));
@@ -70,8 +76,47 @@ namespace CarouselView.FormsPlugin.Abstractions
             set => SetValue(InterPageSpacingProperty, value);
         }
 
+        INotifyPropertyChanged context;
+        object shown;
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            if (context != null)
+            {
+                context.PropertyChanged -= contextChanged;
+            }
+            context = BindingContext as INotifyPropertyChanged;
+            if (context != null)
+            {
+                context.PropertyChanged += contextChanged;
+            }
+        }
+
+        void contextChanged(object sender, PropertyChangedEventArgs e)
+        {
+            showPage();
+        }
+
+        void showPage()
+        {
+            object item = ItemsSource?.Cast<object>().ElementAtOrDefault(Position);
+            if (item == shown)
+            {
+                return;
+            }
+            shown = item;
+            var page = item == null ? null : (View)ItemTemplate?.CreateContent();
+            if (page != null)
+            {
+                page.BindingContext = item;
+            }
+            Content = page;
+        }
+
         void OnPositionSelected(int position)
         {
+            showPage();
             var command = PositionSelectedCommand;
             if (command != null && command.CanExecute(position))
                 command.Execute(position);

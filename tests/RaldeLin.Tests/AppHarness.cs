@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -27,7 +28,7 @@ namespace RaldeLin.Tests
     /// </summary>
     public static class AppHarness
     {
-        private static string dataDir;
+        private static readonly List<string> dataDirs = new List<string>();
 
         /// <summary>
         /// The company servers' stand-in, the proxy every request of this process goes through,
@@ -39,29 +40,22 @@ namespace RaldeLin.Tests
         {
             Server = AppStoreServer.Start();
             Server.UseForThisProcess();
+            // The data folders go when the tests end: work of an ended app (a reply still on its
+            // way) may write there after the next install, and fails if its folder is gone.
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => dataDirs.ForEach(d => { try { Directory.Delete(d, true); } catch (IOException) { } });
         }
 
         /// <summary>
-        /// A device with this app just installed: a new, empty data folder (the last one is
-        /// removed), and no network, so no request leaves the machine.
+        /// A device with this app just installed: a new, empty data folder, and no network, so
+        /// no request leaves the machine.
         /// </summary>
         public static void NewInstall()
         {
-            string lastDataDir = dataDir;
-            dataDir = Path.Combine(Path.GetTempPath(), "raldelin-device-" + Guid.NewGuid().ToString("N"));
+            string dataDir = Path.Combine(Path.GetTempPath(), "raldelin-device-" + Guid.NewGuid().ToString("N"));
+            dataDirs.Add(dataDir);
             AndroidDevice.Reset(dataDir);
-            try
-            {
-                if (lastDataDir != null)
-                {
-                    Directory.Delete(lastDataDir, true);
-                }
-            }
-            catch (IOException)
-            {
-                // Work of the last app still writing there; the folder stays behind.
-            }
             AndroidDevice.Install(typeof(MainActivity).Assembly);
+            AndroidDevice.SetMetaData("mqtt.broker", "tcp://127.0.0.1:" + Server.BrokerPort);
             AndroidDevice.NetworkConnected = false;
         }
 
@@ -97,7 +91,7 @@ namespace RaldeLin.Tests
             WaitFor(() => Screen is VerifyPage);
             Type(Server.VerifyCode(empNo));
             Tap(Text("login"));
-            WaitFor(() => Screen is AuthorizePage && FindText(Text("login_success")) != null, 15000);
+            WaitFor(() => Screen is AuthorizePage && FindText(Text("login_success")) != null && FindText(Text("confirm")) != null, 15000);
             Tap(Text("confirm"));
             return WaitFor(() => Application.Current.MainPage as MainPage, 15000);
         }

@@ -65,6 +65,18 @@ namespace Android.App
             OnResume();
         }
 
+        /// <summary>
+        /// The activity comes back on screen after another covered it.
+        /// </summary>
+        internal void Resume()
+        {
+            if (!destroyed)
+            {
+                OnStart();
+                OnResume();
+            }
+        }
+
         internal void Pause(bool finish)
         {
             if (destroyed)

@@ -85,6 +85,11 @@ namespace Android
         /// </summary>
         public static ZXing.Rendering.PixelData CameraPicture;
 
+        /// <summary>
+        /// Whether the user has set a screen lock (PIN, pattern or password); a new device has one.
+        /// </summary>
+        public static bool ScreenLock;
+
         public static readonly HashSet<string> FirebaseTopics = new HashSet<string>();
 
         public static string FirebaseToken
@@ -140,6 +145,7 @@ namespace Android
             Alerts.Clear();
             AlertAnswer = null;
             CameraPicture = null;
+            ScreenLock = true;
             FirebaseTopics.Clear();
         }
 
@@ -166,6 +172,29 @@ namespace Android
         }
 
         /// <summary>
+        /// The user removes an installed package.
+        /// </summary>
+        public static void Uninstall(string packageName)
+        {
+            lock (packages)
+            {
+                packages.Remove(packageName);
+            }
+        }
+
+        /// <summary>
+        /// Sets a meta-data value of the installed app, as a build of it with another value in
+        /// its AndroidManifest.xml would have it (such as the address of a server it talks to).
+        /// </summary>
+        public static void SetMetaData(string name, string value)
+        {
+            lock (packages)
+            {
+                GetPackage(AppPackageName).MetaData[name] = value;
+            }
+        }
+
+        /// <summary>
         /// The user taps the app's icon: its launcher activity starts, or comes back if running.
         /// </summary>
         public static Activity Launch()
@@ -175,6 +204,20 @@ namespace Android
                 return CurrentActivity;
             }
             return StartApp(new Intent(Intent.ActionMain) { Component = ComponentType(GetPackage(AppPackageName).Launcher) });
+        }
+
+        /// <summary>
+        /// Another app starts this app's launcher activity with an intent carrying these extras
+        /// (name, value, name, value, ...).
+        /// </summary>
+        public static Activity LaunchFromApp(params string[] extras)
+        {
+            var intent = new Intent(Intent.ActionMain) { Component = ComponentType(GetPackage(AppPackageName).Launcher) };
+            for (int i = 0; i + 1 < extras.Length; i += 2)
+            {
+                intent.PutExtra(extras[i], extras[i + 1]);
+            }
+            return StartApp(intent);
         }
 
         /// <summary>
@@ -198,6 +241,10 @@ namespace Android
         /// </summary>
         public static void Kill()
         {
+            if (running)
+            {
+                closeAppStatics();
+            }
             running = false;
             CurrentActivity = null;
         }
@@ -212,7 +259,8 @@ namespace Android
         }
 
         /// <summary>
-        /// The elements visible on screen, in tree order, with the rows of list views.
+        /// The elements visible on screen, in tree order, with the rows of list views (and their
+        /// group headers).
         /// </summary>
         public static IEnumerable<Element> ScreenElements()
         {
@@ -231,13 +279,33 @@ namespace Android
                 }
                 yield return element;
                 IEnumerable<Element> children = ((IElementController)element).LogicalChildren;
-                if (element is Xamarin.Forms.ListView list && !list.IsGroupingEnabled)
+                if (element is Xamarin.Forms.ListView list)
                 {
-                    children = children.Concat(((ITemplatedItemsView<Cell>)list).TemplatedItems.Cast<Element>());
+                    children = children.Concat(rowsOf(list));
                 }
                 foreach (var child in children.Reverse())
                 {
                     stack.Push(child);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The rows a list view shows (a grouped list: each group's header row, then its rows),
+        /// read again when the app changed them while they were read.
+        /// </summary>
+        private static List<Element> rowsOf(Xamarin.Forms.ListView list)
+        {
+            ITemplatedItemsList<Cell> rows = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+            while (true)
+            {
+                try
+                {
+                    return (!list.IsGroupingEnabled ? rows.Cast<Element>()
+                        : Enumerable.Range(0, rows.Count).Select(rows.GetGroup).SelectMany(g => new[] { g.HeaderContent }.Concat(g))).ToList();
+                }
+                catch (Exception e) when (e is InvalidOperationException || e is ArgumentOutOfRangeException)
+                {
                 }
             }
         }
@@ -292,7 +360,14 @@ namespace Android
             }
             else if (intent.Action == Intent.ActionView && intent.Type == "application/vnd.android.package-archive")
             {
-                installFrom(intent);
+                // The installer's screen covers the app until the user is done with it.
+                var covered = CurrentActivity;
+                covered?.Pause(false);
+                Post(() =>
+                {
+                    installFrom(intent);
+                    covered?.Resume();
+                });
             }
             else if (intent.Action == Android.Provider.Settings.ActionRequestIgnoreBatteryOptimizations && from is Activity activity)
             {
@@ -424,12 +499,32 @@ namespace Android
             return true;
         }
 
-        private static void resetAppStatics()
+        private static IEnumerable<Type> appTypes()
         {
             var platform = typeof(AndroidDevice).Assembly;
             var assemblies = appCode.GetReferencedAssemblies().Select(Assembly.Load).Append(appCode)
                 .Where(a => a != platform && !a.GetName().Name.StartsWith("Xamarin.") && a.GetReferencedAssemblies().Any(r => r.Name == "Xamarin.Forms.Core"));
-            foreach (var type in assemblies.SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters))
+            return assemblies.SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters);
+        }
+
+        /// <summary>
+        /// What the ending process holds open (its connections) closes with it: the disposable
+        /// values of the app's static fields are disposed.
+        /// </summary>
+        private static void closeAppStatics()
+        {
+            foreach (var field in appTypes().SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
+            {
+                if (typeof(IDisposable).IsAssignableFrom(field.FieldType) && field.GetValue(null) is IDisposable disposable)
+                {
+                    disposable.Dispose();
+                }
+            }
+        }
+
+        private static void resetAppStatics()
+        {
+            foreach (var type in appTypes())
             {
                 var fields = type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsLiteral).ToList();
                 if (fields.Count == 0 || fields.Any(f => f.IsInitOnly))

@@ -1,7 +1,8 @@
 // Stands in for FormsAppCompatActivity of Xamarin.Forms.Platform.Android: LoadApplication shows
 // Application.MainPage as the renderers would: pages become platform-enabled, get Appearing and
-// Disappearing as they are shown, pushed, popped and replaced, alerts are answered, and each
-// element gets the renderer exported for it (and is platform-enabled with it).
+// Disappearing as they are shown, pushed, popped and replaced (and, as the Android platform's
+// default is, when the activity pauses and resumes), alerts are answered, and each element gets the
+// renderer exported for it (and is platform-enabled with it).
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -23,6 +24,18 @@ namespace Xamarin.Forms.Platform.Android
         {
             Screen?.Close();
             base.OnDestroy();
+        }
+
+        protected override void OnPause()
+        {
+            Screen?.Shown?.SendDisappearing();
+            base.OnPause();
+        }
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            Screen?.Shown?.SendAppearing();
         }
     }
 
@@ -79,6 +92,19 @@ namespace Xamarin.Forms.Platform.Android
                             return page;
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// The page the main page shows (through a flyout page's detail and a navigation page),
+        /// which gets Disappearing and Appearing as the activity pauses and resumes.
+        /// </summary>
+        public IPageController Shown
+        {
+            get
+            {
+                var page = application.MainPage is FlyoutPage flyoutPage ? flyoutPage.Detail : application.MainPage;
+                return page is NavigationPage navigationPage ? navigationPage.CurrentPage : page;
             }
         }
 
