@@ -27,5 +27,5 @@ until [ -f "$env" ]; do
 done
 . "$env"
 export HTTP_PROXY=$APPSTORE_PROXY HTTPS_PROXY=$APPSTORE_PROXY http_proxy=$APPSTORE_PROXY https_proxy=$APPSTORE_PROXY
-export NO_PROXY= no_proxy= SSL_CERT_FILE=$APPSTORE_CA
+export NO_PROXY= no_proxy= SSL_CERT_FILE=$APPSTORE_CA APPSTORE_BROKER_PORT
 dotnet stubs/AndroidHost/bin/Debug/net10.0/AndroidHost.dll "$@"

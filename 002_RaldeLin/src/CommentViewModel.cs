@@ -55,9 +55,8 @@ namespace RaldeLin
         }
 
         /// <summary>
-        /// getReplys starts before SetPage, but its error dialog needs the page. This works because
-        /// the await lets the constructor finish first, as long as GetReplys does not complete
-        /// synchronously.
+        /// The page is set before getReplys starts: its error dialog needs the page, and without
+        /// network GetReplys completes synchronously.
         /// </summary>
         public CommentViewModel(CommentPage commentPage, string appId, string initAppName, string appName)
         {
@@ -65,9 +64,9 @@ namespace RaldeLin
             this.appId = appId;
             this.initAppName = initAppName;
 
+            SetPage(commentPage);
             getReplys();
 
-            SetPage(commentPage);
             SetTitle(appName);
         }
 

@@ -42,17 +42,17 @@ namespace RaldeLin
         }
 
         /// <summary>
-        /// The fetch starts before SetPage, and its first await reaches ShowLoadingView first, so
-        /// the loading view is requested before the page is attached.
+        /// The page is set before the fetch starts: its error dialog needs the page, and without
+        /// network the fetch completes synchronously.
         /// </summary>
         public VersionRecordViewModel(VersionRecordPage versionRecordPage, string appId, string appName)
         {
             Title = appName;
 
             this.appId = appId;
+            SetPage(versionRecordPage);
             getVersionInfos();
 
-            SetPage(versionRecordPage);
             SetTitle(appName);
         }
 

@@ -17,6 +17,12 @@ namespace AndroidHost
             string dataDir = args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "raldelin-device-" + Guid.NewGuid().ToString("N"));
             AndroidDevice.Reset(dataDir);
             AndroidDevice.Install(typeof(RaldeLin.Droid.MainActivity).Assembly);
+            // The app's push broker (its mqtt.broker meta-data): the server stand-in's, when start.sh gives its port.
+            string brokerPort = Environment.GetEnvironmentVariable("APPSTORE_BROKER_PORT");
+            if (!string.IsNullOrEmpty(brokerPort))
+            {
+                AndroidDevice.SetMetaData("mqtt.broker", "tcp://127.0.0.1:" + brokerPort);
+            }
             var activity = AndroidDevice.Launch();
             // The pages' appearing work runs on; the screen is read once it has settled.
             Thread.Sleep(1000);

@@ -100,7 +100,16 @@ namespace CarouselView.FormsPlugin.Abstractions
 
         void showPage()
         {
-            object item = ItemsSource?.Cast<object>().ElementAtOrDefault(Position);
+            object item;
+            try
+            {
+                item = ItemsSource?.Cast<object>().ElementAtOrDefault(Position);
+            }
+            catch (System.InvalidOperationException)
+            {
+                // Being filled on another thread: read again at its next change.
+                return;
+            }
             if (item == shown)
             {
                 return;

@@ -16,9 +16,33 @@ namespace RaldeLin.Tests
     /// and the QR page.
     /// </summary>
     [Collection("App")]
-    public class CatalogueTests
+    public class CatalogueTests : IDisposable
     {
         const string WINGHR = "KaYwqPna2We";
+
+        readonly List<CompanyServer.Install> installs;
+        readonly List<CompanyServer.Comment> comments;
+
+        /// <summary>
+        /// The server lives as long as the test process: the installs and comments a test here
+        /// adds are taken back afterwards.
+        /// </summary>
+        public CatalogueTests()
+        {
+            (installs, comments) = Read(s => (s.Installs.ToList(), s.Comments.ToList()));
+        }
+
+        public void Dispose()
+        {
+            Read(s =>
+            {
+                s.Installs.Clear();
+                s.Installs.AddRange(installs);
+                s.Comments.Clear();
+                s.Comments.AddRange(comments);
+                return 0;
+            });
+        }
 
         static string Count(int apps)
         {
@@ -31,7 +55,7 @@ namespace RaldeLin.Tests
         static string[] ListTexts()
         {
             var list = WaitFor(() => AndroidDevice.ScreenElements().OfType<ListView>().FirstOrDefault());
-            return AndroidDevice.ScreenElements().Where(e => e.Parent == list || Within(e, list)).Select(AndroidDevice.TextOf).Where(t => t != null).ToArray();
+            return AndroidDevice.ScreenElements().Where(e => Within(e, list)).Select(AndroidDevice.TextOf).Where(t => t != null).ToArray();
         }
 
         static bool Within(Element element, Element ancestor)
@@ -142,6 +166,47 @@ namespace RaldeLin.Tests
             return Server.Read(read);
         }
 
+        static Label Shown(string text)
+        {
+            return AndroidDevice.ScreenElements().OfType<Label>().FirstOrDefault(l => l.Text == text);
+        }
+
+        static string[] Dots()
+        {
+            return AndroidDevice.ScreenElements().OfType<Image>().Select(i => (i.Source as FileImageSource)?.File).Where(f => f != null && f.EndsWith("_point.png")).ToArray();
+        }
+
+        static void TapScreenshot(int index)
+        {
+            Touch(AndroidDevice.ScreenElements().OfType<Image>().First(i => i.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => index.ToString().Equals(g.CommandParameter))));
+        }
+
+        static void Back()
+        {
+            TapImage("icon_statusbar_previous.png");
+        }
+
+        /// <summary>
+        /// The user opens the side menu from the status bar's user icon.
+        /// </summary>
+        static void OpenSideMenu()
+        {
+            TapImage("icon_statusbar_user.png");
+            WaitFor(() => ((MasterDetailPage)Application.Current.MainPage).IsPresented);
+        }
+
+        /// <summary>
+        /// Opens WingHR's detail page from its category tab.
+        /// </summary>
+        static AppDetailViewModel OpenWingHR()
+        {
+            ShowTab(Text("hrga"));
+            TapRow("WingHR");
+            // The comments are the last the page fills in.
+            WaitFor(() => Screen is AppDetailPage && FindText("It is planned for 2.4.") != null);
+            return (AppDetailViewModel)Screen.BindingContext;
+        }
+
         [Fact]
         public void ListShowsCatalogueByCategoryTabsThatMoveWithCarousel()
         {
@@ -212,18 +277,6 @@ namespace RaldeLin.Tests
             Assert.Null(FindText(error));
         }
 
-        /// <summary>
-        /// Opens WingHR's detail page from its category tab.
-        /// </summary>
-        static AppDetailViewModel OpenWingHR()
-        {
-            ShowTab(Text("hrga"));
-            TapRow("WingHR");
-            // The comments are the last the page fills in.
-            WaitFor(() => Screen is AppDetailPage && FindText("It is planned for 2.4.") != null);
-            return (AppDetailViewModel)Screen.BindingContext;
-        }
-
         [Fact]
         public void DetailShowsTheAppsFieldsScreenshotsCommentsAndButton()
         {
@@ -256,30 +309,6 @@ namespace RaldeLin.Tests
             Assert.Contains("WingHR_Android_prod", AndroidDevice.FirebaseTopics);
             string deviceKey = Platform.GetCommonData().devicekey;
             WaitFor(() => Read(s => s.Installs.Any(i => i.empno == "E0001" && i.app_id == WINGHR && i.app_version == "2.3.1" && i.device_key == deviceKey)));
-        }
-
-        static Label Shown(string text)
-        {
-            return AndroidDevice.ScreenElements().OfType<Label>().FirstOrDefault(l => l.Text == text);
-        }
-
-        static string[] Dots()
-        {
-            return AndroidDevice.ScreenElements().OfType<Image>().Select(i => (i.Source as FileImageSource)?.File).Where(f => f != null && f.EndsWith("_point.png")).ToArray();
-        }
-
-        static void Back()
-        {
-            TapImage("icon_statusbar_previous.png");
-        }
-
-        /// <summary>
-        /// The user opens the side menu from the status bar's user icon.
-        /// </summary>
-        static void OpenSideMenu()
-        {
-            TapImage("icon_statusbar_user.png");
-            WaitFor(() => ((MasterDetailPage)Application.Current.MainPage).IsPresented);
         }
 
         [Fact]
@@ -333,8 +362,7 @@ namespace RaldeLin.Tests
             InstallOnDevice("com.corp.winghr", "2.3.1", WINGHR);
             OpenWingHR();
             TapImage("icon_statusbar_favorite.png");
-            WaitFor(() => FindText("Overtime form fixed.") != null);
-            Touch(AndroidDevice.ScreenElements().OfType<Image>().First(i => i.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => "0".Equals(g.CommandParameter))));
+            TapScreenshot(0);
             WaitFor(() => Screen is PhotoListPage);
             // Taken off on the photo page: the detail page's heart follows.
             TapImage("icon_statusbar_favorite_red.png");
@@ -408,7 +436,7 @@ namespace RaldeLin.Tests
         {
             SignIn();
             var detail = OpenWingHR();
-            Touch(AndroidDevice.ScreenElements().OfType<Image>().First(i => i.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => "1".Equals(g.CommandParameter))));
+            TapScreenshot(1);
             WaitFor(() => Screen is PhotoListPage);
             var carousel = AndroidDevice.ScreenElements().OfType<CarouselViewControl>().Single();
             Assert.Equal(1, carousel.Position);
@@ -421,22 +449,23 @@ namespace RaldeLin.Tests
         [Fact]
         public void CallTheOwnerAsksForThePermissionAndIsHiddenForTheOwner()
         {
-            SignIn("E9002");
+            // Dev Chen owns WingHR: no call button for him there.
+            SignIn("E9001");
             OpenWingHR();
+            Assert.NotNull(FindText("0212345001"));
+            Assert.DoesNotContain(AndroidDevice.ScreenElements().OfType<Image>(), i => (i.Source as FileImageSource)?.File == "ic_phone.png");
+
+            Back();
+            ShowTab(Text("other"));
+            TapRow("Meeting Rooms");
+            WaitFor(() => Screen is AppDetailPage && FindText("0212345002") != null);
             AndroidDevice.Permissions[Manifest.Permission.CallPhone] = false;
             TapImage("ic_phone.png");
             Assert.Equal(Text("need_permission2"), WaitFor(() => Alerts().LastOrDefault()).Message);
             AndroidDevice.Permissions.Remove(Manifest.Permission.CallPhone);
             TapImage("ic_phone.png");
             var call = AndroidDevice.Intents.Last();
-            Assert.Equal((Android.Content.Intent.ActionCall, "tel:0212345001"), (call.Action, call.Data.ToString()));
-
-            // Eve Ho owns Meeting: no call button for her there.
-            Back();
-            ShowTab(Text("other"));
-            TapRow("Meeting Rooms");
-            WaitFor(() => Screen is AppDetailPage && FindText("0212345002") != null);
-            Assert.DoesNotContain(AndroidDevice.ScreenElements().OfType<Image>(), i => (i.Source as FileImageSource)?.File == "ic_phone.png");
+            Assert.Equal((Android.Content.Intent.ActionCall, "tel:0212345002"), (call.Action, call.Data.ToString()));
         }
 
         [Fact]
@@ -480,7 +509,8 @@ namespace RaldeLin.Tests
             WaitFor(() => Read(s => s.Devices.Single(d => d.devicekey == deviceKey).devid) == "a1b2c3d4e5f60718");
         }
 
-        // The rules the jobs rest on.
+        // The rules the jobs rest on: the section of each button type, CanDownload on Android (the
+        // cached-list fallback is UnreachableServerShowsTheCachedListAsTheDeviceHasIt).
 
         [Fact]
         public void EachButtonTypeHasItsSection()
@@ -501,6 +531,7 @@ namespace RaldeLin.Tests
         [Fact]
         public void CanDownloadComparesTheDevicesApiLevelWithTheAppsMinimum()
         {
+            NewInstall();
             Start();
             Android.OS.Build.VERSION.Sdk = "24";
             Assert.True(ConfigUtility.CanDownload("24"));

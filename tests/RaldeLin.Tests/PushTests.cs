@@ -4,6 +4,7 @@ using System.Linq;
 using Android;
 using Android.App;
 using CompanyServer;
+using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using Xunit;
 using static RaldeLin.Tests.AppHarness;
@@ -15,9 +16,44 @@ namespace RaldeLin.Tests
     /// app updates and comment replies, and the talk rooms they lead to.
     /// </summary>
     [Collection("App")]
-    public class PushTests
+    public class PushTests : IDisposable
     {
         const string WINGHR = "KaYwqPna2We";
+
+        readonly List<JObject> apps;
+        readonly List<Install> installs;
+        readonly List<List<Comment>> replies;
+        readonly List<List<Message>> messages;
+
+        /// <summary>
+        /// The server lives as long as the test process: what a test here changes of it (app
+        /// versions, installs, replies, talk messages) is put back afterwards.
+        /// </summary>
+        public PushTests()
+        {
+            (apps, installs, replies, messages) = Server.Read(s => (s.Apps.Select(a => (JObject)a.DeepClone()).ToList(), s.Installs.ToList(),
+                s.Comments.Select(c => c.replys.ToList()).ToList(), s.Rooms.Select(r => r.messages.ToList()).ToList()));
+        }
+
+        public void Dispose()
+        {
+            Server.Read(s =>
+            {
+                s.Apps.Clear();
+                s.Apps.AddRange(apps);
+                s.Installs.Clear();
+                s.Installs.AddRange(installs);
+                for (int i = 0; i < replies.Count; i++)
+                {
+                    s.Comments[i].replys = replies[i];
+                }
+                for (int i = 0; i < messages.Count; i++)
+                {
+                    s.Rooms[i].messages = messages[i];
+                }
+                return 0;
+            });
+        }
 
         /// <summary>
         /// Signed in, then started again: the push job connects at start (at the first start no
@@ -161,7 +197,9 @@ namespace RaldeLin.Tests
             WaitFor(() => Screen is TalkRoomPage);
             Assert.Equal(0, App.Database.GetTalkRoomByRoomId("R001").no_read_count);
             Assert.Equal(0, DependencyService.Get<IPush>().GetNoReadCount());
+            Assert.Null(Notice("R001"));
         }
+
         [Fact]
         public void RoomShowsDateRowUnreadMarkerAndPullsOlderMessagesTwentyAtATime()
         {
@@ -238,6 +276,7 @@ namespace RaldeLin.Tests
             Assert.Null(App.Database.GetTalkMessages("R002").FirstOrDefault(m => m.message == "Is it fixed?"));
             Assert.DoesNotContain(ServerRoom("R002").messages, m => m.message == "Is it fixed?");
         }
+
         [Fact]
         public void MessageWhileRoomIsOpenComesAtBottomUnlessScrolledUpAndEditorGrowsToThreeLines()
         {
@@ -349,7 +388,7 @@ namespace RaldeLin.Tests
             SignedIn();
             Server.Push("E0001", 1, new { room_id = "R999", message_id = 999, message = "Lost?", create_by = "Nobody(E9999)", create_time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
 
-            var database = new SQLite.SQLiteConnection(System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "E0001_prod.db3"));
+            using var database = new SQLite.SQLiteConnection(System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "E0001_prod.db3"));
             var error = WaitFor(() => database.Table<ErrorData>().FirstOrDefault());
             Assert.Equal(("R999", 999), (error.room_id, error.message_id));
             Assert.NotNull(App.Database.GetTalkMessage("R999", 999));

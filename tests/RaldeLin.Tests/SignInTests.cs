@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android;
@@ -30,12 +31,12 @@ namespace RaldeLin.Tests
             return WaitFor(() => Alerts().Skip(shown).FirstOrDefault());
         }
 
-        static VerifyPage ToVerifyPage(string empNo)
+        static void ToVerifyPage(string empNo)
         {
             Start();
             Type(empNo);
             Tap(Text("confirm"));
-            return WaitFor(() => Screen as VerifyPage);
+            WaitFor(() => Screen is VerifyPage);
         }
 
         [Fact]
@@ -60,7 +61,7 @@ namespace RaldeLin.Tests
             AndroidDevice.DialogAnswer = null;
             Tap(Text("set_vertify_site"));
             var dialog = WaitFor(() => AndroidDevice.Dialogs.LastOrDefault(d => d.IsShowing));
-            dialog.Choose(System.Array.IndexOf(dialog.Items, site));
+            dialog.Choose(Array.IndexOf(dialog.Items, site));
         }
 
         [Fact]

@@ -236,8 +236,8 @@ namespace Android
         }
 
         /// <summary>
-        /// The app's process ends at once: no lifecycle calls, and its pending work is dropped.
-        /// Scheduled jobs, notifications and storage stay.
+        /// The app's process ends at once: no lifecycle calls, its pending work is dropped and its
+        /// connections close. Scheduled jobs, notifications and storage stay.
         /// </summary>
         public static void Kill()
         {
