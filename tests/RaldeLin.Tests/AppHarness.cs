@@ -185,14 +185,23 @@ namespace RaldeLin.Tests
         }
 
         /// <summary>
-        /// Waits until value gives something other than null, and returns it.
+        /// Waits until value gives something other than null, and returns it. A read that throws
+        /// because the screen changed under it is tried again, until the timeout.
         /// </summary>
         public static T WaitFor<T>(Func<T> value, int timeoutMilliseconds = 5000) where T : class
         {
             var watch = Stopwatch.StartNew();
             while (true)
             {
-                T result = value();
+                T result;
+                try
+                {
+                    result = value();
+                }
+                catch (Exception) when (watch.ElapsedMilliseconds < timeoutMilliseconds)
+                {
+                    result = null;
+                }
                 if (result != null)
                 {
                     return result;

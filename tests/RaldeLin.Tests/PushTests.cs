@@ -137,9 +137,16 @@ namespace RaldeLin.Tests
             });
         }
 
-        static void TapRow(ListView list, object item)
+        /// <summary>
+        /// The user taps the one room of the list (tried again while a push is reloading it).
+        /// </summary>
+        static void TapRoom(ListView list)
         {
-            list.NotifyRowTapped(list.ItemsSource.Cast<object>().ToList().IndexOf(item), null);
+            WaitFor(() =>
+            {
+                list.NotifyRowTapped(list.ItemsSource.Cast<object>().ToList().IndexOf(list.ItemsSource.Cast<TalkRoomData>().Single()), null);
+                return true;
+            });
         }
 
         /// <summary>
@@ -193,7 +200,7 @@ namespace RaldeLin.Tests
             Assert.NotNull(FindText(DateTimeOffset.FromUnixTimeMilliseconds(time).LocalDateTime.ToString("HH:mm")));
 
             var list = Find<ListView>("listView");
-            TapRow(list, list.ItemsSource.Cast<TalkRoomData>().Single());
+            TapRoom(list);
             WaitFor(() => Screen is TalkRoomPage);
             Assert.Equal(0, App.Database.GetTalkRoomByRoomId("R001").no_read_count);
             Assert.Equal(0, DependencyService.Get<IPush>().GetNoReadCount());
@@ -214,7 +221,8 @@ namespace RaldeLin.Tests
             Back();
             Talk("R001", "E9001", Enumerable.Range(31, 12).Select(i => "m" + i).ToArray());
             var list = WaitFor(() => Screen as TalkRoomListPage).FindByName<ListView>("listView");
-            TapRow(list, list.ItemsSource.Cast<TalkRoomData>().Single());
+            WaitFor(() => FindText("m42") != null);
+            TapRoom(list);
             WaitFor(() => Screen is TalkRoomPage);
             rows = Rows();
             Assert.Equal(new[] { "m23", "m30", Text("no_read_message_toast"), "m31", "m42" }, new[] { 0, 7, 8, 9, 20 }.Select(i => rows[i].message));
@@ -273,7 +281,7 @@ namespace RaldeLin.Tests
             AndroidDevice.DialogAnswer = 1;
             TapImage("ic_refresh.png", i => i.BindingContext == sent);
             Assert.DoesNotContain(sent, Rows());
-            Assert.Null(App.Database.GetTalkMessages("R002").FirstOrDefault(m => m.message == "Is it fixed?"));
+            WaitFor(() => App.Database.GetTalkMessages("R002").All(m => m.message != "Is it fixed?"));
             Assert.DoesNotContain(ServerRoom("R002").messages, m => m.message == "Is it fixed?");
         }
 
