@@ -12,7 +12,8 @@ namespace RaldeLin.Droid
     /// The MQTT connection MQTTJob keeps up for the signed-in staff member, on the topic
     /// push/&lt;empNo&gt;. The session outlives the connection (a client id stable for the member
     /// on this device, no clean start, a session expiry), so pushes sent while the device was
-    /// away arrive when it connects again. Each message's payload goes to ParsePushData.Parse.
+    /// away arrive when it connects again. Each message's payload goes to ParsePushData.Parse on the
+    /// UI thread, where the pages it updates live.
     /// </summary>
     public class MQTTManager
     {
@@ -51,7 +52,8 @@ namespace RaldeLin.Droid
             }
             client.ApplicationMessageReceivedAsync += e =>
             {
-                ParsePushData.Parse(context, e.ApplicationMessage.ConvertPayloadToString());
+                string payload = e.ApplicationMessage.ConvertPayloadToString();
+                Xamarin.Forms.Device.BeginInvokeOnMainThread(() => ParsePushData.Parse(context, payload));
                 return Task.CompletedTask;
             };
             client.DisconnectedAsync += e =>

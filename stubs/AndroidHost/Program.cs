@@ -38,7 +38,7 @@ namespace AndroidHost
             {
                 Console.WriteLine("Alert: " + alert.Title + " | " + alert.Message);
             }
-            activity.Finish();
+            AndroidDevice.RunOnMainSync(activity.Finish);
             return page == null ? 1 : 0;
         }
     }

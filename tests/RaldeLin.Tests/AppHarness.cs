@@ -51,6 +51,13 @@ namespace RaldeLin.Tests
         /// </summary>
         public static void NewInstall()
         {
+            // The app of the test before may still wait for replies: it gets them first, so that
+            // none of its requests reaches the server during this test.
+            var watch = Stopwatch.StartNew();
+            while (!AndroidDevice.Idle && watch.ElapsedMilliseconds < 5000)
+            {
+                Thread.Sleep(20);
+            }
             string dataDir = Path.Combine(Path.GetTempPath(), "raldelin-device-" + Guid.NewGuid().ToString("N"));
             dataDirs.Add(dataDir);
             AndroidDevice.Reset(dataDir);
@@ -79,7 +86,7 @@ namespace RaldeLin.Tests
 
         /// <summary>
         /// A new install, online, signed in as the user does it: staff number, the code the
-        /// server sent, authorize, Confirm; returns the main page.
+        /// server sent, authorize, Confirm; returns the main page once its first calls are done.
         /// </summary>
         public static MainPage SignIn(string empNo = "E0001")
         {
@@ -93,7 +100,9 @@ namespace RaldeLin.Tests
             Tap(Text("login"));
             WaitFor(() => Screen is AuthorizePage && FindText(Text("login_success")) != null && FindText(Text("confirm")) != null, 15000);
             Tap(Text("confirm"));
-            return WaitFor(() => Application.Current.MainPage as MainPage, 15000);
+            var main = WaitFor(() => Application.Current.MainPage as MainPage, 15000);
+            WaitFor(() => AndroidDevice.Idle, 15000);
+            return main;
         }
 
         /// <summary>
@@ -109,7 +118,8 @@ namespace RaldeLin.Tests
         /// </summary>
         public static void Type(string text)
         {
-            AndroidDevice.ScreenElements().OfType<InputView>().First().Text = text;
+            var input = AndroidDevice.ScreenElements().OfType<InputView>().First();
+            AndroidDevice.RunOnMainSync(() => input.Text = text);
         }
 
         public static Page Screen
@@ -150,7 +160,7 @@ namespace RaldeLin.Tests
             var element = FindText(text) ?? throw new InvalidOperationException("Nothing on screen shows \"" + text + "\"");
             if (element is Button button)
             {
-                button.SendClicked();
+                AndroidDevice.RunOnMainSync(button.SendClicked);
                 return;
             }
             for (var view = element as View; view != null; view = view.Parent as View)
@@ -158,7 +168,7 @@ namespace RaldeLin.Tests
                 var tap = view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
                 if (tap != null)
                 {
-                    tap.SendTapped(view);
+                    AndroidDevice.RunOnMainSync(() => tap.SendTapped(view));
                     return;
                 }
             }
@@ -177,7 +187,8 @@ namespace RaldeLin.Tests
         }
 
         /// <summary>
-        /// Waits until condition holds; fails the test after the timeout.
+        /// Waits until condition holds; fails the test after the timeout, or at once when the app
+        /// crashed.
         /// </summary>
         public static void WaitFor(Func<bool> condition, int timeoutMilliseconds = 5000)
         {
@@ -193,6 +204,13 @@ namespace RaldeLin.Tests
             var watch = Stopwatch.StartNew();
             while (true)
             {
+                lock (AndroidDevice.Crashes)
+                {
+                    if (AndroidDevice.Crashes.Count > 0)
+                    {
+                        throw new InvalidOperationException("The app crashed", AndroidDevice.Crashes[0]);
+                    }
+                }
                 T result;
                 try
                 {

@@ -83,7 +83,7 @@ namespace RaldeLin.Tests
         {
             if (element is Button button)
             {
-                button.SendClicked();
+                AndroidDevice.RunOnMainSync(button.SendClicked);
                 return;
             }
             var view = (View)element;
@@ -91,7 +91,7 @@ namespace RaldeLin.Tests
             {
                 view = (View)view.Parent;
             }
-            view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
+            AndroidDevice.RunOnMainSync(() => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view));
         }
 
         static void TapImage(string file)
@@ -115,11 +115,11 @@ namespace RaldeLin.Tests
             if (list.IsGroupingEnabled)
             {
                 var place = rows.GetGroupAndIndexOfItem(row.BindingContext);
-                list.NotifyRowTapped(place.Item1, place.Item2, row);
+                AndroidDevice.RunOnMainSync(() => list.NotifyRowTapped(place.Item1, place.Item2, row));
             }
             else
             {
-                list.NotifyRowTapped(rows.GetGlobalIndexOfItem(row.BindingContext), row);
+                AndroidDevice.RunOnMainSync(() => list.NotifyRowTapped(rows.GetGlobalIndexOfItem(row.BindingContext), row));
             }
         }
 
@@ -158,7 +158,8 @@ namespace RaldeLin.Tests
         /// </summary>
         static void PullToRefresh()
         {
-            ((IListViewController)WaitFor(() => AndroidDevice.ScreenElements().OfType<ListView>().FirstOrDefault())).SendRefreshing();
+            var list = (IListViewController)WaitFor(() => AndroidDevice.ScreenElements().OfType<ListView>().FirstOrDefault());
+            AndroidDevice.RunOnMainSync(list.SendRefreshing);
         }
 
         static T Read<T>(Func<CompanyServer.AppStoreServer, T> read)
@@ -222,7 +223,7 @@ namespace RaldeLin.Tests
             Assert.Equal(2, carousel.Position);
 
             // A swipe of the carousel selects the tab with it.
-            carousel.Position = 3;
+            AndroidDevice.RunOnMainSync(() => carousel.Position = 3);
             Assert.True(Tab(Text("other")).GetTabIsSelected());
             Assert.False(Tab(Text("hrga")).GetTabIsSelected());
             Assert.Equal(new[] { Text("not_installed_apps"), Count(1), "Meeting Rooms", "1.4.0", Text("install") }, ListTexts());
@@ -441,7 +442,7 @@ namespace RaldeLin.Tests
             var carousel = AndroidDevice.ScreenElements().OfType<CarouselViewControl>().Single();
             Assert.Equal(1, carousel.Position);
             Assert.Equal(new[] { "icon_bright_point.png", "icon_dark_point.png" }, Dots());
-            carousel.Position = 0;
+            AndroidDevice.RunOnMainSync(() => carousel.Position = 0);
             Assert.Equal(new[] { "icon_dark_point.png", "icon_bright_point.png" }, Dots());
             Assert.Equal(detail.PhotoPath1, ((GALRERIAAppData)((Image)carousel.Content).BindingContext).icon_path);
         }

@@ -28,7 +28,7 @@ namespace RaldeLin.Tests
         static void TapIcon(string file)
         {
             var icon = Icon(file);
-            icon.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(icon);
+            AndroidDevice.RunOnMainSync(() => icon.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(icon));
         }
 
         /// <summary>

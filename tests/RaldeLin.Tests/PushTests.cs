@@ -138,15 +138,11 @@ namespace RaldeLin.Tests
         }
 
         /// <summary>
-        /// The user taps the one room of the list (tried again while a push is reloading it).
+        /// The user taps the one room of the list.
         /// </summary>
         static void TapRoom(ListView list)
         {
-            WaitFor(() =>
-            {
-                list.NotifyRowTapped(list.ItemsSource.Cast<object>().ToList().IndexOf(list.ItemsSource.Cast<TalkRoomData>().Single()), null);
-                return true;
-            });
+            AndroidDevice.RunOnMainSync(() => list.NotifyRowTapped(list.ItemsSource.Cast<object>().ToList().IndexOf(list.ItemsSource.Cast<TalkRoomData>().Single()), null));
         }
 
         /// <summary>
@@ -155,12 +151,12 @@ namespace RaldeLin.Tests
         static void TapImage(string file, Func<Image, bool> which = null)
         {
             var image = AndroidDevice.ScreenElements().OfType<Image>().Last(i => (i.Source as FileImageSource)?.File == file && (which == null || which(i)));
-            image.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(image);
+            AndroidDevice.RunOnMainSync(() => image.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(image));
         }
 
         static void Back()
         {
-            Application.Current.MainPage.SendBackButtonPressed();
+            AndroidDevice.RunOnMainSync(() => Application.Current.MainPage.SendBackButtonPressed());
         }
 
         static Room ServerRoom(string roomId)
@@ -229,11 +225,11 @@ namespace RaldeLin.Tests
             Assert.Equal(21, rows.Count);
 
             var talkList = Find<TalkRoomListView>("listView");
-            ((IListViewController)talkList).SendRefreshing();
+            AndroidDevice.RunOnMainSync(((IListViewController)talkList).SendRefreshing);
             Assert.Equal(41, Rows().Count);
             Assert.Equal("m3", Rows()[0].message);
             Assert.True(talkList.IsPullToRefreshEnabled);
-            ((IListViewController)talkList).SendRefreshing();
+            AndroidDevice.RunOnMainSync(((IListViewController)talkList).SendRefreshing);
             Assert.Equal(new[] { Text("today"), "m1", "m2", "m3" }, Rows().Take(4).Select(r => r.message));
             Assert.False(talkList.IsPullToRefreshEnabled);
         }
@@ -308,12 +304,14 @@ namespace RaldeLin.Tests
             Assert.Null(Notice("R001"));
 
             // The user scrolls up: the next message is added below, out of sight.
-            list.ScrollTo(Rows()[0], ScrollToPosition.Start, true);
+            var first = Rows()[0];
+            AndroidDevice.RunOnMainSync(() => list.ScrollTo(first, ScrollToPosition.Start, true));
             Talk("R001", "E9001", "Still there?");
             WaitFor(() => Rows().Last().message == "Still there?");
             Assert.False(list.IsBottom);
             // Back at the bottom, the list follows new messages again.
-            list.ScrollTo(Rows().Last(), ScrollToPosition.MakeVisible, true);
+            var last = Rows().Last();
+            AndroidDevice.RunOnMainSync(() => list.ScrollTo(last, ScrollToPosition.MakeVisible, true));
             Assert.True(list.IsBottom);
             Talk("R001", "E9001", "Yes.");
             row = WaitFor(() => Rows().LastOrDefault(r => r.message == "Yes."));

@@ -204,7 +204,7 @@ namespace RaldeLin.Tests
             string devicekey = SignedIn();
             var signOut = WaitFor(() => AndroidDevice.ScreenElements().OfType<Image>().FirstOrDefault(i => (i.Source as FileImageSource)?.File == "icon_statusbar_signout.png"));
             AndroidDevice.AlertAnswer = true;
-            signOut.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(signOut);
+            AndroidDevice.RunOnMainSync(() => signOut.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(signOut));
             WaitFor(() => Screen is LoginPage);
             Assert.Equal(Text("logout"), Alerts().Last().Message);
             WaitFor(() => Server.Read(s => s.Devices.Single(d => d.devicekey == devicekey).revoked));

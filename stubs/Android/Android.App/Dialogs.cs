@@ -24,8 +24,11 @@ namespace Android.App
         /// </summary>
         public void Choose(int which)
         {
-            IsShowing = false;
-            itemClick?.Invoke(this, new DialogClickEventArgs(which));
+            AndroidDevice.RunOnMainSync(() =>
+            {
+                IsShowing = false;
+                itemClick?.Invoke(this, new DialogClickEventArgs(which));
+            });
         }
 
         public class Builder

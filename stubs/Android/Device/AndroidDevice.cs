@@ -28,11 +28,12 @@ namespace Android
 
         private static readonly Dictionary<string, InstalledPackage> packages = new Dictionary<string, InstalledPackage>();
         private static Assembly appCode;
-        private static bool running;
+        private static readonly object processStart = new object();
         /// <summary>
-        /// The process ids of posted work now running.
+        /// The main thread of the app's running process (null: none), and of the last one started.
         /// </summary>
-        private static readonly List<int> posted = new List<int>();
+        private static MainThread mainThread;
+        private static MainThread lastMainThread;
 
         /// <summary>
         /// The folder holding the device's storage: shared_prefs/ and one folder per package.
@@ -92,6 +93,11 @@ namespace Android
 
         public static readonly HashSet<string> FirebaseTopics = new HashSet<string>();
 
+        /// <summary>
+        /// What app code let escape on its main thread, each of which ended the app's process.
+        /// </summary>
+        public static readonly List<Exception> Crashes = new List<Exception>();
+
         public static string FirebaseToken
         {
             get { return Firebase.Iid.FirebaseInstanceId.token; }
@@ -147,6 +153,7 @@ namespace Android
             CameraPicture = null;
             ScreenLock = true;
             FirebaseTopics.Clear();
+            Crashes.Clear();
         }
 
         /// <summary>
@@ -199,7 +206,7 @@ namespace Android
         /// </summary>
         public static Activity Launch()
         {
-            if (running && CurrentActivity != null)
+            if (mainThread != null && CurrentActivity != null)
             {
                 return CurrentActivity;
             }
@@ -241,12 +248,34 @@ namespace Android
         /// </summary>
         public static void Kill()
         {
-            if (running)
-            {
-                closeAppStatics();
-            }
-            running = false;
+            end(mainThread);
             CurrentActivity = null;
+        }
+
+        /// <summary>
+        /// Whether the app's process has nothing to do: its main thread runs nothing, nothing is
+        /// posted to it, and no async void method begun there waits (such as for a reply).
+        /// </summary>
+        public static bool Idle
+        {
+            get { return mainThread?.Idle != false; }
+        }
+
+        /// <summary>
+        /// Runs action on the app's main thread, as the device delivers the user's input there, and
+        /// returns once it is done (what it throws is thrown here). With no process, runs it here.
+        /// </summary>
+        public static void RunOnMainSync(Action action)
+        {
+            var thread = mainThread;
+            if (thread == null)
+            {
+                action();
+            }
+            else
+            {
+                thread.Run(action);
+            }
         }
 
         /// <summary>
@@ -263,6 +292,16 @@ namespace Android
         /// group headers).
         /// </summary>
         public static IEnumerable<Element> ScreenElements()
+        {
+            var elements = new List<Element>();
+            RunOnMainSync(() => elements.AddRange(screenElements()));
+            return elements;
+        }
+
+        /// <summary>
+        /// The screen's elements as the main thread sees them between two pieces of work.
+        /// </summary>
+        private static IEnumerable<Element> screenElements()
         {
             var seen = new HashSet<Element>();
             var stack = new Stack<Element>();
@@ -391,19 +430,23 @@ namespace Android
         internal static Activity StartApp(Intent intent)
         {
             bool newProcess = ensureProcess();
-            var previous = CurrentActivity;
-            if (previous != null)
+            Activity activity = null;
+            RunOnMainSync(() =>
             {
-                previous.Pause(previous.GetType() == intent.Component && (intent.Flags & ActivityFlags.ClearTop) != 0);
-            }
-            var activity = (Activity)Activator.CreateInstance(intent.Component);
-            activity.Intent = intent;
-            CurrentActivity = activity;
-            activity.Create();
-            if (newProcess)
-            {
-                Firebase.Iid.FirebaseInstanceId.OnProcessStart();
-            }
+                var previous = CurrentActivity;
+                if (previous != null)
+                {
+                    previous.Pause(previous.GetType() == intent.Component && (intent.Flags & ActivityFlags.ClearTop) != 0);
+                }
+                activity = (Activity)Activator.CreateInstance(intent.Component);
+                activity.Intent = intent;
+                CurrentActivity = activity;
+                activity.Create();
+                if (newProcess)
+                {
+                    Firebase.Iid.FirebaseInstanceId.OnProcessStart();
+                }
+            });
             return activity;
         }
 
@@ -416,16 +459,19 @@ namespace Android
         }
 
         /// <summary>
-        /// A scheduled job runs in the app's process, starting it if need be.
+        /// A scheduled job runs on the main thread of the app's process, starting it if need be.
         /// </summary>
         internal static void RunJob(Type service, int jobId)
         {
             bool newProcess = ensureProcess();
-            ((Android.App.Job.JobService)Activator.CreateInstance(service)).OnStartJob(new Android.App.Job.JobParameters(jobId));
-            if (newProcess)
+            mainThread?.Post(() =>
             {
-                Firebase.Iid.FirebaseInstanceId.OnProcessStart();
-            }
+                ((Android.App.Job.JobService)Activator.CreateInstance(service)).OnStartJob(new Android.App.Job.JobParameters(jobId));
+                if (newProcess)
+                {
+                    Firebase.Iid.FirebaseInstanceId.OnProcessStart();
+                }
+            });
         }
 
         /// <summary>
@@ -438,39 +484,21 @@ namespace Android
         }
 
         /// <summary>
-        /// Runs work later on another thread, as the app's looper would; work of a process that
-        /// has since ended is dropped.
+        /// Posts work to the app's main thread, after the delay; work of a process that has since
+        /// ended is dropped.
         /// </summary>
         internal static void Post(Action action, int delayMilliseconds = 0)
         {
-            int pid = Pid;
-            Task.Delay(delayMilliseconds).ContinueWith(_ =>
-            {
-                lock (posted)
-                {
-                    if (pid != Pid || !running)
-                    {
-                        return;
-                    }
-                    posted.Add(pid);
-                }
-                try
-                {
-                    action();
-                }
-                catch (Exception e)
-                {
-                    Console.Error.WriteLine(e);
-                }
-                finally
-                {
-                    lock (posted)
-                    {
-                        posted.Remove(pid);
-                        Monitor.PulseAll(posted);
-                    }
-                }
-            });
+            var thread = mainThread;
+            Task.Delay(delayMilliseconds).ContinueWith(_ => thread?.Post(action));
+        }
+
+        /// <summary>
+        /// The main thread of the app's running process, which Forms takes as its UI thread.
+        /// </summary>
+        internal static MainThread MainThread
+        {
+            get { return mainThread; }
         }
 
         /// <summary>
@@ -478,25 +506,53 @@ namespace Android
         /// </summary>
         private static bool ensureProcess()
         {
-            if (running)
+            lock (processStart)
+            {
+                if (mainThread != null)
+                {
+                    return false;
+                }
+                // What the ended process's main thread runs is let finish first: here it cannot be
+                // stopped as Android stops it, and it must not see the new statics.
+                lastMainThread?.Join();
+                Pid++;
+                // As on Android, .NET's LocalApplicationData of the app lies in its files folder.
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(DataDir, AppPackageName, "files", ".local", "share"));
+                resetAppStatics();
+                mainThread = lastMainThread = new MainThread(crashed);
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// The process whose main thread this is ends, unless it has already: its pending work is
+        /// dropped and its connections close.
+        /// </summary>
+        private static bool end(MainThread thread)
+        {
+            if (thread == null || Interlocked.CompareExchange(ref mainThread, null, thread) != thread)
             {
                 return false;
             }
-            // The work of an ended process that is still running is let finish first: here
-            // it cannot be stopped as Android stops it, and it must not see the new statics.
-            lock (posted)
-            {
-                while (posted.Count > 0)
-                {
-                    Monitor.Wait(posted);
-                }
-                Pid++;
-                running = true;
-            }
-            // As on Android, .NET's LocalApplicationData of the app lies in its files folder.
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(DataDir, AppPackageName, "files", ".local", "share"));
-            resetAppStatics();
+            thread.End();
+            closeAppStatics();
             return true;
+        }
+
+        /// <summary>
+        /// App code let an exception escape on the main thread: the app crashes, as on Android.
+        /// </summary>
+        private static void crashed(MainThread thread, Exception e)
+        {
+            if (end(thread))
+            {
+                CurrentActivity = null;
+                lock (Crashes)
+                {
+                    Crashes.Add(e);
+                }
+                Console.Error.WriteLine(e);
+            }
         }
 
         private static IEnumerable<Type> appTypes()

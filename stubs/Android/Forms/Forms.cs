@@ -63,13 +63,15 @@ namespace Xamarin.Forms
         }
 
         /// <summary>
-        /// The UI thread is whichever thread calls in: work for it runs at once.
+        /// The UI thread is the main thread of the process that called Init.
         /// </summary>
         private sealed class AndroidPlatformServices : IPlatformServices
         {
+            private readonly Android.MainThread mainThread = Android.AndroidDevice.MainThread;
+
             public bool IsInvokeRequired
             {
-                get { return false; }
+                get { return !mainThread.IsCurrent; }
             }
 
             public string RuntimePlatform
@@ -84,7 +86,7 @@ namespace Xamarin.Forms
 
             public void BeginInvokeOnMainThread(Action action)
             {
-                action();
+                mainThread.Post(action);
             }
 
             public Ticker CreateTicker()

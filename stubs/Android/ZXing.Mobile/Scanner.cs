@@ -25,7 +25,9 @@ namespace ZXing.Mobile
             {
                 return Task.FromResult<Result>(null);
             }
-            var reader = new BarcodeReaderGeneric();
+            // The user turns the phone until the code reads: some codes (about 1 in 100 random keys)
+            // do not read upright with this reader, so the picture is tried at each quarter turn.
+            var reader = new BarcodeReaderGeneric { AutoRotate = true };
             reader.Options.PossibleFormats = options.PossibleFormats;
             reader.Options.TryHarder = true;
             return Task.FromResult(reader.Decode(new RGBLuminanceSource(picture.Pixels, picture.Width, picture.Height, RGBLuminanceSource.BitmapFormat.BGRA32)));
