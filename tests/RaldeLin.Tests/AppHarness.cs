@@ -93,16 +93,25 @@ namespace RaldeLin.Tests
             NewInstall();
             AndroidDevice.NetworkConnected = true;
             Start();
+            SignInHere(empNo);
+            Tap(Text("confirm"));
+            var main = WaitFor(() => Application.Current.MainPage as MainPage, 15000);
+            WaitFor(() => AndroidDevice.Idle, 15000);
+            return main;
+        }
+
+        /// <summary>
+        /// On the login page of this device: staff number, the server's code, Login; ends on the
+        /// authorize page.
+        /// </summary>
+        public static void SignInHere(string empNo)
+        {
             Type(empNo);
             Tap(Text("confirm"));
             WaitFor(() => Screen is VerifyPage);
             Type(Server.VerifyCode(empNo));
             Tap(Text("login"));
             WaitFor(() => Screen is AuthorizePage && FindText(Text("login_success")) != null && FindText(Text("confirm")) != null, 15000);
-            Tap(Text("confirm"));
-            var main = WaitFor(() => Application.Current.MainPage as MainPage, 15000);
-            WaitFor(() => AndroidDevice.Idle, 15000);
-            return main;
         }
 
         /// <summary>

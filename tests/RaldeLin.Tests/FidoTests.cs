@@ -44,20 +44,6 @@ namespace RaldeLin.Tests
             return Server.Read(s => s.Credentials.Count(c => c.user == empNo));
         }
 
-        /// <summary>
-        /// On the login page of this device: staff number, the server's code, Login; ends on the
-        /// authorize page.
-        /// </summary>
-        static void SignInHere(string empNo)
-        {
-            Type(empNo);
-            Tap(Text("confirm"));
-            WaitFor(() => Screen is VerifyPage);
-            Type(Server.VerifyCode(empNo));
-            Tap(Text("login"));
-            WaitFor(() => Screen is AuthorizePage && FindText(Text("login_success")) != null, 15000);
-        }
-
         static void LogOut()
         {
             TapIcon("icon_statusbar_signout.png");
