@@ -381,6 +381,7 @@ namespace RaldeLin
             if (isNeedConnectFCM)
             {
                 isNeedConnectFCM = false;
+                connect();
                 connectFCM();
             }
             // The request failed. After a short pause, the last successfully stored list is used

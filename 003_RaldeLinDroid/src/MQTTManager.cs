@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Android.Content;
 using Android.Content.PM;
+using Android.OS;
 using MQTTnet;
 using MQTTnet.Formatter;
 using MQTTnet.Protocol;
@@ -13,7 +14,8 @@ namespace RaldeLin.Droid
     /// push/&lt;empNo&gt;. The session outlives the connection (a client id stable for the member
     /// on this device, no clean start, a session expiry), so pushes sent while the device was
     /// away arrive when it connects again. Each message's payload goes to ParsePushData.Parse on the
-    /// UI thread, where the pages it updates live.
+    /// process's main thread (Android's own: a process the job started has no Forms), where the
+    /// pages it updates live.
     /// </summary>
     public class MQTTManager
     {
@@ -53,7 +55,7 @@ namespace RaldeLin.Droid
             client.ApplicationMessageReceivedAsync += e =>
             {
                 string payload = e.ApplicationMessage.ConvertPayloadToString();
-                Xamarin.Forms.Device.BeginInvokeOnMainThread(() => ParsePushData.Parse(context, payload));
+                new Handler(Looper.MainLooper).Post(() => ParsePushData.Parse(context, payload));
                 return Task.CompletedTask;
             };
             client.DisconnectedAsync += e =>

@@ -56,15 +56,14 @@ namespace RaldeLin.Tests
         }
 
         /// <summary>
-        /// Signed in, then started again: the push job connects at start (at the first start no
-        /// one was signed in yet). Returns once the broker has the device listening.
+        /// A first sign-in; returns once the broker has the device listening, as it must within
+        /// 5 s of the main page appearing.
         /// </summary>
         static MainPage SignedIn(string empNo = "E0001")
         {
-            SignIn(empNo);
-            Restart();
-            WaitFor(() => Server.IsListening(empNo), 10000);
-            return WaitFor(() => Application.Current.MainPage as MainPage);
+            var main = SignIn(empNo);
+            WaitFor(() => Server.IsListening(empNo));
+            return main;
         }
 
         /// <summary>
@@ -165,7 +164,7 @@ namespace RaldeLin.Tests
         }
 
         [Fact]
-        public void TalkMessageIsStoredNotifiedAndCounted()
+        public void TalkMessageRightAfterFirstSignInIsStoredNotifiedAndCounted()
         {
             SignedIn();
             Server.SendTalkMessage("R001", "E9001", "Which build is it?");
@@ -177,6 +176,20 @@ namespace RaldeLin.Tests
             Assert.Equal("Which build is it?", room.last_message);
             Assert.Equal(1, room.no_read_count);
             WaitFor(() => DependencyService.Get<IPush>().GetNoReadCount() == 1);
+        }
+
+        [Fact]
+        public void TalkMessageWhileTheAppIsKilledIsNotifiedWhenItsJobBringsItBack()
+        {
+            SignedIn();
+            AndroidDevice.Kill();
+            WaitFor(() => !Server.IsListening("E0001"));
+            Server.SendTalkMessage("R001", "E9001", "Sent while you were away.");
+            AndroidDevice.RunScheduledJobs();
+
+            Assert.Equal("Dev Chen(E9001):Sent while you were away.", WaitFor(() => Notice("R001"), 10000).Text);
+            OpenFromNotification("R001");
+            Assert.Contains(Rows(), r => r.message == "Sent while you were away.");
         }
 
         [Fact]

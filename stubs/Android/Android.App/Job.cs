@@ -2,6 +2,7 @@
 // scheduler runs a scheduled job's service after its delay, in the app's process.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.Content;
@@ -94,7 +95,7 @@ namespace Android.App.Job
     {
         public const int ResultSuccess = 1;
 
-        private static readonly Dictionary<int, CancellationTokenSource> scheduled = new Dictionary<int, CancellationTokenSource>();
+        private static readonly Dictionary<int, (CancellationTokenSource Cancel, JobInfo Job)> scheduled = new Dictionary<int, (CancellationTokenSource, JobInfo)>();
 
         internal JobScheduler()
         {
@@ -114,11 +115,11 @@ namespace Android.App.Job
             var cancel = new CancellationTokenSource();
             lock (scheduled)
             {
-                if (scheduled.TryGetValue(job.Id, out CancellationTokenSource old))
+                if (scheduled.TryGetValue(job.Id, out var old))
                 {
-                    old.Cancel();
+                    old.Cancel.Cancel();
                 }
-                scheduled[job.Id] = cancel;
+                scheduled[job.Id] = (cancel, job);
             }
             Task.Run(async () =>
             {
@@ -151,12 +152,27 @@ namespace Android.App.Job
         {
             lock (scheduled)
             {
-                foreach (var cancel in scheduled.Values)
+                foreach (var job in scheduled.Values)
                 {
-                    cancel.Cancel();
+                    job.Cancel.Cancel();
                 }
                 scheduled.Clear();
             }
+        }
+
+        /// <summary>
+        /// Runs every scheduled job at once, ahead of its time, as `adb shell cmd jobscheduler run -f`
+        /// does.
+        /// </summary>
+        internal static void RunEverythingNow()
+        {
+            List<JobInfo> jobs;
+            lock (scheduled)
+            {
+                jobs = scheduled.Values.Select(s => s.Job).ToList();
+                CancelEverything();
+            }
+            jobs.ForEach(job => AndroidDevice.RunJob(job.Service, job.Id));
         }
     }
 }

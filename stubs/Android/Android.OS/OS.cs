@@ -1,5 +1,5 @@
-// Stands in for Android.OS of Xamarin.Android: Build values, Bundle, PowerManager and Process, as
-// 003 calls them.
+// Stands in for Android.OS of Xamarin.Android: Build values, Bundle, PowerManager, Process, Looper
+// and Handler, as 003 calls them.
 using System.Collections.Generic;
 
 namespace Android.OS
@@ -79,6 +79,43 @@ namespace Android.OS
             {
                 AndroidDevice.Kill();
             }
+        }
+    }
+
+    /// <summary>
+    /// The main looper is the main thread of the app's process running now (none once it ended).
+    /// </summary>
+    public sealed class Looper
+    {
+        internal readonly MainThread Thread;
+
+        private Looper(MainThread thread)
+        {
+            Thread = thread;
+        }
+
+        public static Looper MainLooper
+        {
+            get { return new Looper(AndroidDevice.MainThread); }
+        }
+    }
+
+    public class Handler
+    {
+        private readonly Looper looper;
+
+        public Handler(Looper looper)
+        {
+            this.looper = looper;
+        }
+
+        /// <summary>
+        /// Queues action on the looper's thread; false when its process has ended.
+        /// </summary>
+        public bool Post(System.Action action)
+        {
+            looper.Thread?.Post(action);
+            return looper.Thread != null;
         }
     }
 }

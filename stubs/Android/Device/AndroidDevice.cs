@@ -253,6 +253,14 @@ namespace Android
         }
 
         /// <summary>
+        /// The device runs the app's scheduled jobs now rather than at their time.
+        /// </summary>
+        public static void RunScheduledJobs()
+        {
+            Android.App.Job.JobScheduler.RunEverythingNow();
+        }
+
+        /// <summary>
         /// Whether the app's process has nothing to do: its main thread runs nothing, nothing is
         /// posted to it, and no async void method begun there waits (such as for a reply).
         /// </summary>
@@ -604,6 +612,9 @@ namespace Android
             var clearSubscribers = typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.Static | BindingFlags.NonPublic);
             clearSubscribers.Invoke(null, null);
             Xamarin.Forms.Application.ClearCurrent();
+            // Forms of the ended process (its main thread) does not serve this one: until
+            // Forms.Init, its calls throw as on a device.
+            Device.PlatformServices = null;
         }
 
         private static Type ComponentType(string name)
