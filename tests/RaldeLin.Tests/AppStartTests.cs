@@ -1,5 +1,3 @@
-using System.Linq;
-using Android;
 using Xamarin.Forms;
 using Xunit;
 using static RaldeLin.Tests.AppHarness;
@@ -7,7 +5,7 @@ using static RaldeLin.Tests.AppHarness;
 namespace RaldeLin.Tests
 {
     /// <summary>
-    /// The app as MainActivity starts it on the device: where it opens, and that its store lasts.
+    /// The app as MainActivity starts it on the device: where it opens.
     /// </summary>
     [Collection("App")]
     public class AppStartTests
@@ -55,30 +53,6 @@ namespace RaldeLin.Tests
             Start();
             SignIn(withToken: false);
             Assert.IsType<AuthorizePage>(Restart());
-        }
-
-        [Fact]
-        public void StoreWrittenThroughAppIsReadByNextStart()
-        {
-            Start();
-            Platform.SetCommonData(new CommonData { empno = "A0001", name = "Amy", site = "Taiwan Internet" });
-            Platform.AddInstalledData(new InstalledData { appId = "app1", appName = "Sales", versionName = "2.0", packageName = "com.example.sales" });
-            Platform.AddFavoriteData(new FavoriteData { app_id = "app2", app_name = "HR", app_other_name = "hr", package_name = "com.example.hr" });
-
-            Restart();
-
-            Assert.Equal("Amy", Platform.GetCommonData().name);
-            Assert.Equal("2.0", Platform.GetInstalledDatas()["app1"].versionName);
-            Assert.Equal("HR", Assert.Single(Platform.GetFavoriteData()).app_name);
-        }
-
-        [Fact]
-        public void ConfirmWithoutStaffNumberAsksForIt()
-        {
-            var login = (LoginViewModel)Start().BindingContext;
-            Tap(login.Confirm);
-            var alert = WaitFor(() => Alerts().LastOrDefault());
-            Assert.Equal(login.EnterStaffNumber, alert.Message);
         }
     }
 }

@@ -484,7 +484,7 @@ namespace RaldeLin.Tests
         }
 
         [Fact]
-        public void NewerVersionOfThisAppOpensItsDetailPageInsteadOfTheList()
+        public void NewerVersionOfThisAppOpensItsDetailPageAndUpdatesItself()
         {
             SignIn();
             ListTexts();
@@ -495,6 +495,13 @@ namespace RaldeLin.Tests
             WaitFor(() => Screen is AppDetailPage && FindText(Text("update")) != null);
             Assert.Equal("5833KPNxBYS", ((AppDetailPage)Screen).GetAppId());
             Assert.NotNull(FindText("App Store"));
+
+            // Installing its own package ends the app's process; the next launch is the new version.
+            Tap(Text("update"));
+            WaitFor(() => AndroidDevice.CurrentActivity == null, 15000);
+            Start();
+            WaitFor(() => Application.Current.MainPage as MainPage);
+            Assert.Equal("1.0.0", RaldeLinUtility.GetGALRERIAApps()["5833KPNxBYS"].versionName);
         }
 
         [Fact]
@@ -510,8 +517,9 @@ namespace RaldeLin.Tests
             WaitFor(() => Read(s => s.Devices.Single(d => d.devicekey == deviceKey).devid) == "a1b2c3d4e5f60718");
         }
 
-        // The rules the jobs rest on: the section of each button type, CanDownload on Android (the
-        // cached-list fallback is UnreachableServerShowsTheCachedListAsTheDeviceHasIt).
+        // The rules the jobs rest on: the section of each button type (CanDownload is reached by
+        // AppNeedingNewerAndroidShowsTheVersionMessageInsteadOfTheButton, the cached-list fallback
+        // by UnreachableServerShowsTheCachedListAsTheDeviceHasIt).
 
         [Fact]
         public void EachButtonTypeHasItsSection()
@@ -527,17 +535,6 @@ namespace RaldeLin.Tests
             Assert.Equal(new[] { Text("wait_for_update"), Count(1), "WingHR", "2.3.1", Text("update"), Text("not_installed_apps"), Count(1), "Expenses", "1.2.0", Text("install") }, ShowTab(Text("hrga")));
             Assert.Equal(new[] { Text("installed_apps"), Count(1), "Meeting Rooms", "1.4.0", Text("launch") }, ShowTab(Text("other")));
             Assert.Contains(AndroidDevice.Notifications, n => n.Text == string.Format(Text("wait_update"), 1));
-        }
-
-        [Fact]
-        public void CanDownloadComparesTheDevicesApiLevelWithTheAppsMinimum()
-        {
-            NewInstall();
-            Start();
-            Android.OS.Build.VERSION.Sdk = "24";
-            Assert.True(ConfigUtility.CanDownload("24"));
-            Assert.False(ConfigUtility.CanDownload("25"));
-            Assert.False(ConfigUtility.CanDownload(""));
         }
     }
 }

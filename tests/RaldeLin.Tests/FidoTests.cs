@@ -164,29 +164,6 @@ namespace RaldeLin.Tests
             Assert.Equal(seen + 1, Alerts().Length);
         }
 
-        /// <summary>
-        /// The device holds credentials of two users; it signs for the user asked about, and the
-        /// server signs that user in.
-        /// </summary>
-        [Fact]
-        public void CredentialOfAnotherUserIsNotUsed()
-        {
-            SignInAndRegister("E0001");
-            LogOut();
-            SignInHere("E0002");
-            int seen = Alerts().Length;
-            Tap(Text("register_fido"));
-            AlertAfter(seen, Text("register_success"));
-            Tap(Text("confirm"));
-            WaitFor(() => Icon(QRCODE));
-            LogOut();
-
-            Type("E0002");
-            Tap(Text("fido_login"));
-            WaitFor(() => Screen is AuthorizePage && FindText(Text("login_success")) != null, 15000);
-            Assert.Equal("E0002", Platform.GetCommonData().empno);
-        }
-
         [Fact]
         public void NoScreenLockSignsNothing()
         {

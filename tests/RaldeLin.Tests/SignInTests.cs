@@ -219,7 +219,7 @@ namespace RaldeLin.Tests
             string devicekey = SignedIn();
             AndroidDevice.LaunchFromApp("app_id", "Fm3kW9vTq2B");
             WaitFor(() => FindText(Text("relogin")) != null);
-            Assert.NotNull(FindText(string.Format(Text("fail_msg_403"), "E0001")));
+            Assert.NotNull(FindText("Employee E0001 is not allowed to use this app. Please log in again."));
             Tap(Text("relogin"));
             WaitFor(() => Screen is LoginPage);
             WaitFor(() => Server.Read(s => s.Devices.Single(d => d.devicekey == devicekey).revoked));

@@ -407,12 +407,17 @@ namespace Android
             }
             else if (intent.Action == Intent.ActionView && intent.Type == "application/vnd.android.package-archive")
             {
-                // The installer's screen covers the app until the user is done with it.
+                // The installer's screen covers the app until the user is done with it; replacing
+                // the app's own package ends its process instead.
                 var covered = CurrentActivity;
                 covered?.Pause(false);
                 Post(() =>
                 {
-                    installFrom(intent);
+                    if (installFrom(intent) == AppPackageName)
+                    {
+                        Kill();
+                        return;
+                    }
                     covered?.Resume();
                 });
             }
@@ -629,14 +634,14 @@ namespace Android
         /// The package installer: it reads the file the uri names (an APK, whose
         /// AndroidManifest.xml it takes, or that manifest itself) and installs that package. A
         /// content uri can be read only with the read grant; a file that describes no package
-        /// installs nothing.
+        /// installs nothing. Returns the name of the package installed (null: none).
         /// </summary>
-        private static void installFrom(Intent intent)
+        private static string installFrom(Intent intent)
         {
             string path = intent.Data?.FilePath;
             if (path == null || !File.Exists(path) || (intent.Data.Scheme == "content" && (intent.Flags & ActivityFlags.GrantReadUriPermission) == 0))
             {
-                return;
+                return null;
             }
             try
             {
@@ -649,17 +654,18 @@ namespace Android
                         using (var apk = new ZipArchive(file))
                         using (var reader = new StreamReader(apk.GetEntry("AndroidManifest.xml").Open()))
                         {
-                            Install(reader.ReadToEnd());
+                            return Install(reader.ReadToEnd());
                         }
                     }
                     else
                     {
-                        Install(new StreamReader(file, Encoding.UTF8).ReadToEnd());
+                        return Install(new StreamReader(file, Encoding.UTF8).ReadToEnd());
                     }
                 }
             }
             catch (Exception e) when (e is XmlException || e is InvalidDataException || e is NullReferenceException)
             {
+                return null;
             }
         }
     }
