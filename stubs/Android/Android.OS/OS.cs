@@ -110,7 +110,8 @@ namespace Android.OS
         }
 
         /// <summary>
-        /// Queues action on the looper's thread; false when its process has ended.
+        /// Queues action on the looper's thread; false when the looper was taken with no process
+        /// running. Work for a process that ended since is dropped, as its thread is gone.
         /// </summary>
         public bool Post(System.Action action)
         {
