@@ -502,6 +502,11 @@ namespace RaldeLin.Tests
             Start();
             WaitFor(() => Application.Current.MainPage as MainPage);
             Assert.Equal("1.0.0", RaldeLinUtility.GetGALRERIAApps()["5833KPNxBYS"].versionName);
+            // The updated app still installs others and gets its pushes.
+            ShowTab(Text("hrga"));
+            TapInRow("WingHR", Text("install"));
+            WaitFor(() => RaldeLinUtility.GetGALRERIAApps().TryGetValue(WINGHR, out var app) && app.versionName == "2.3.1", 15000);
+            WaitFor(() => Server.IsListening("E0001"), 10000);
         }
 
         [Fact]

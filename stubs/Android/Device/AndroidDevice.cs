@@ -167,12 +167,20 @@ namespace Android
 
         /// <summary>
         /// Installs (or updates) the package an AndroidManifest.xml describes; returns its name.
+        /// An update of the app itself keeps its package, host-set meta-data included, and takes
+        /// only the new versionName: its code stays the app's assembly, whose whole manifest a
+        /// new APK of it would bring.
         /// </summary>
         public static string Install(string manifestXml)
         {
             var package = InstalledPackage.Parse(manifestXml);
             lock (packages)
             {
+                if (package.Name == AppPackageName && packages.TryGetValue(package.Name, out InstalledPackage app))
+                {
+                    app.VersionName = package.VersionName;
+                    return package.Name;
+                }
                 packages[package.Name] = package;
             }
             return package.Name;
