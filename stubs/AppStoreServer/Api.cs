@@ -131,6 +131,9 @@ namespace CompanyServer
         /// <summary>FCM push token by device_key.</summary>
         public Dictionary<string, string> FcmTokens { get; } = new Dictionary<string, string>();
         public List<Credential> Credentials { get; } = new List<Credential>();
+        /// <summary>Test hook: while an endpoint's name (the last path segment) is here, every request to it
+        /// is answered 200 with this text instead (empty, or a gateway's error page), as a broken server does.</summary>
+        public System.Collections.Concurrent.ConcurrentDictionary<string, string> Broken { get; } = new System.Collections.Concurrent.ConcurrentDictionary<string, string>();
 
         readonly Dictionary<string, string> codes = new Dictionary<string, string>();
         readonly Dictionary<string, (string user, string kind)> challenges = new Dictionary<string, (string, string)>();
@@ -288,6 +291,10 @@ namespace CompanyServer
             string name = uri.AbsolutePath.Substring(uri.AbsolutePath.LastIndexOf('/') + 1);
             headers.TryGetValue("Authorization", out var authorization);
             string bearer = authorization != null && authorization.StartsWith("Bearer ") ? authorization.Substring(7).Trim() : "";
+            if (Broken.TryGetValue(name, out var broken))
+            {
+                return Reply.Text(200, broken);
+            }
             lock (gate)
             {
                 if (method == "POST" && name.StartsWith("mdev_"))
