@@ -65,9 +65,9 @@ namespace RaldeLin
                 {
                     App.SetLog(response.ReasonPhrase);
                     count = 0;
-                    // Non-success replies are never retried; the reason phrase is inserted without
-                    // JSON escaping.
-                    return "{\"success\":false, \"status\":\"1000\", \"message\":\"" + response.ReasonPhrase + "\"}";
+                    // Non-success replies are never retried; the reason phrase is escaped as a JSON
+                    // string.
+                    return "{\"success\":false, \"status\":\"1000\", \"message\":" + JsonConvert.ToString(response.ReasonPhrase) + "}";
                 }
 
             }
@@ -101,7 +101,7 @@ namespace RaldeLin
                 
                 // Any other exception returns its message as the failure text, with no retry.
                 count = 0;
-                return "{\"success\":false, \"status\":\"1000\", \"message\":\"" + ex.Message + "\"}";
+                return "{\"success\":false, \"status\":\"1000\", \"message\":" + JsonConvert.ToString(ex.Message) + "}";
             }
         }
     }

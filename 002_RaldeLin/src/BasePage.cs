@@ -66,13 +66,13 @@ namespace RaldeLin
 
         public async void BackPage()
         {
-            // With no pop-up open, going back closes the app.
-            if (Navigation.ModalStack.Count == 0)
+            // With no pop-up open and no page below, going back closes the app.
+            if (Navigation.ModalStack.Count == 0 && Navigation.NavigationStack.Count <= 1)
             {
                 RaldeLinUtility.CloseAPP();
                 return;
             }
-            await Navigation.PopAsync();
+            await (Navigation.ModalStack.Count > 0 ? Navigation.PopModalAsync() : Navigation.PopAsync());
         }
 
         /// <summary>

@@ -57,12 +57,12 @@ namespace RaldeLin
             {
                 return -x.last_message_time.CompareTo(y.last_message_time);
             });
-            // IsNoTalkRoomVisible is only ever set true here, never reset when rooms appear later.
             if (talkRoomDatas == null || talkRoomDatas.Count == 0)
             {
                 IsNoTalkRoomVisible = true;
             } else
             {
+                IsNoTalkRoomVisible = false;
                 foreach (TalkRoomData talkRoomData in talkRoomDatas)
                 {
                     TalkRoomDatas.Add(talkRoomData);

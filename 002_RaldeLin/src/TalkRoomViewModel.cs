@@ -419,6 +419,7 @@ namespace RaldeLin
                     TalkMessageDatas.Insert(TalkMessageDatas.IndexOf(talkMessageData), dateMessage);
                 }
                 talkMessageData.message_id = talkMessageResponseData.data.message_id;
+                talkMessageIdMap.Add(talkMessageData.message_id);
                 talkMessageData.create_time = talkMessageResponseData.data.create_time;
                 App.Database.UpdateTalkMessage(talkMessageData);
                 lastTalkMessageData = talkMessageData;

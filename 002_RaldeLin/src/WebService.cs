@@ -2,6 +2,7 @@ using System;
 using System.Net.Http;
 using System.Text;
 using Xamarin.Forms;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Net;
 using System.Threading.Tasks;
@@ -159,7 +160,7 @@ namespace RaldeLin
 				}
 
 				count = 0;
-				return "{\"success\":false, \"status\":\"1000\", \"message\":\"" + response.ReasonPhrase + "\"}";
+				return "{\"success\":false, \"status\":\"1000\", \"message\":" + JsonConvert.ToString(response.ReasonPhrase) + "}";
 			}
 			catch (Exception e)
 			{
@@ -191,7 +192,7 @@ namespace RaldeLin
 					if (count >= 5 || !reTry)
 					{
 						count = 0;
-						return "{\"success\":false, \"status\":\"1000\", \"message\":\"" + e.Message + "\"}";
+						return "{\"success\":false, \"status\":\"1000\", \"message\":" + JsonConvert.ToString(e.Message) + "}";
 					} 
 					else
 					{
@@ -209,7 +210,7 @@ namespace RaldeLin
 				}
 
 				count = 0;
-				return "{\"success\":false, \"status\":\"1000\", \"message\":\"" + e.Message + "\"}";
+				return "{\"success\":false, \"status\":\"1000\", \"message\":" + JsonConvert.ToString(e.Message) + "}";
 			}
 		}
 
@@ -293,7 +294,7 @@ namespace RaldeLin
 				}
 
 				count = 0;
-				return "{\"success\":false,\"status\":\"1000\",\"code\":\"1000\",\"message\":\"" + response.ReasonPhrase + "\"}";
+				return "{\"success\":false,\"status\":\"1000\",\"code\":\"1000\",\"message\":" + JsonConvert.ToString(response.ReasonPhrase) + "}";
 			}
 			catch (Exception e)
 			{
@@ -320,7 +321,7 @@ namespace RaldeLin
 					if (count >= 5 || !reTry)
 					{
 						count = 0;
-						return "{\"success\":false,\"status\":\"1000\",\"code\":\"1000\",\"message\":\"" + e.Message + "\"}";
+						return "{\"success\":false,\"status\":\"1000\",\"code\":\"1000\",\"message\":" + JsonConvert.ToString(e.Message) + "}";
 					} 
 					else
 					{
@@ -336,7 +337,7 @@ namespace RaldeLin
 				}
 
 				count = 0;
-				return "{\"success\":false,\"status\":\"1000\",\"code\":\"1000\",\"message\":\"" + e.Message + "\"}";
+				return "{\"success\":false,\"status\":\"1000\",\"code\":\"1000\",\"message\":" + JsonConvert.ToString(e.Message) + "}";
 			}
 		}
 
@@ -386,15 +387,15 @@ namespace RaldeLin
 					return "{\"success\":false, \"status\":\"1000\", \"message\":\"Connection Fail!\"}";
 				}
 
-				return "{\"success\":false, \"status\":\"1000\", \"message\":\"" + e.Message + "\"}";
+				return "{\"success\":false, \"status\":\"1000\", \"message\":" + JsonConvert.ToString(e.Message) + "}";
 			}
 		}
 
 		void DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e) {
 			if (downloadProgressChangedDelegate != null) {
 				// Content-Length is read first as a fallback for when WebClient reports
-				// TotalBytesToReceive as -1 (unknown). long.Parse throws if the header is absent.
-				var length = long.Parse (((WebClient)sender).ResponseHeaders [HttpRequestHeader.ContentLength]);
+				// TotalBytesToReceive as -1 (unknown); without the header (chunked) it stays 0.
+				long.TryParse (((WebClient)sender).ResponseHeaders [HttpRequestHeader.ContentLength], out long length);
 				if (e.TotalBytesToReceive != -1) {
 					length = e.TotalBytesToReceive;
 				}

@@ -39,6 +39,8 @@ namespace CompanyServer
         public string PushStatus { get; set; } = "prod";
         /// <summary>Where requests, codes and pushes are reported; stdout by default.</summary>
         public Action<string> Log { get; set; } = Console.WriteLine;
+        /// <summary>Test hook: app downloads go out in chunked transfer encoding, without Content-Length.</summary>
+        public bool ChunkedDownloads { get; set; }
 
         readonly object gate = new object();
         TcpListener listener;
@@ -261,14 +263,23 @@ namespace CompanyServer
                 var head = new StringBuilder();
                 head.Append("HTTP/1.1 ").Append(reply.Status).Append(' ').Append(new HttpResponseMessage((HttpStatusCode)reply.Status).ReasonPhrase).Append("\r\n");
                 head.Append("Content-Type: ").Append(reply.Type).Append("\r\n");
-                head.Append("Content-Length: ").Append(reply.Body.Length).Append("\r\n");
+                bool chunked = ChunkedDownloads && reply.Type == "application/vnd.android.package-archive";
+                head.Append(chunked ? "Transfer-Encoding: chunked" : "Content-Length: " + reply.Body.Length).Append("\r\n");
                 if (reply.Authenticate != null)
                 {
                     head.Append("WWW-Authenticate: ").Append(reply.Authenticate).Append("\r\n");
                 }
                 head.Append("\r\n");
                 await reader.Stream.WriteAsync(Encoding.ASCII.GetBytes(head.ToString()));
+                if (chunked)
+                {
+                    await reader.Stream.WriteAsync(Encoding.ASCII.GetBytes(reply.Body.Length.ToString("x") + "\r\n"));
+                }
                 await reader.Stream.WriteAsync(reply.Body);
+                if (chunked)
+                {
+                    await reader.Stream.WriteAsync(Encoding.ASCII.GetBytes("\r\n0\r\n\r\n"));
+                }
                 await reader.Stream.FlushAsync();
                 if ((headers.TryGetValue("Connection", out var connection) || headers.TryGetValue("Proxy-Connection", out connection)) && connection.Equals("close", StringComparison.OrdinalIgnoreCase))
                 {

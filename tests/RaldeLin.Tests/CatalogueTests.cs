@@ -313,6 +313,23 @@ namespace RaldeLin.Tests
         }
 
         [Fact]
+        public void DownloadSentInChunksWithoutLengthInstalls()
+        {
+            SignIn();
+            Server.ChunkedDownloads = true;
+            try
+            {
+                ShowTab(Text("hrga"));
+                TapInRow("WingHR", Text("install"));
+                WaitFor(() => RaldeLinUtility.GetGALRERIAApps().TryGetValue(WINGHR, out var app) && app.versionName == "2.3.1", 15000);
+            }
+            finally
+            {
+                Server.ChunkedDownloads = false;
+            }
+        }
+
+        [Fact]
         public void InstallOnTheDetailPageTurnsTheButtonToOpenAndMovesTheAppIntoTheInstalledSection()
         {
             SignIn();
