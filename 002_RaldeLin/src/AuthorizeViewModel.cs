@@ -243,20 +243,21 @@ namespace RaldeLin
         }
 
         /// <summary>
-        /// Falls back to commonData.tempAppId when no app id was passed in. This is async void, so
-        /// any exception from Authorize or parse is not awaited by the caller.
+        /// Falls back to commonData.tempAppId when no app id was passed in, and keeps it as AppId,
+        /// so the tokens are saved, the retry is sent and the result is acted on for the app
+        /// actually authorized. This is async void, so any exception from Authorize or parse is not
+        /// awaited by the caller.
         /// </summary>
         private async void vertifyApp(CommonData commonData)
         {
             ShowLoadingView();
 
-            string tempAppId = AppId;
-            if (String.IsNullOrEmpty(tempAppId))
+            if (String.IsNullOrEmpty(AppId))
             {
-                tempAppId = commonData.tempAppId;
+                AppId = commonData.tempAppId;
             }
 
-            var response = await AppStoreAPI.Authorize(commonData.empno, commonData.comid, tempAppId, commonData.devicekey);
+            var response = await AppStoreAPI.Authorize(commonData.empno, commonData.comid, AppId, commonData.devicekey);
 
             HideLoadingView();
 

@@ -158,11 +158,20 @@ namespace RaldeLin
         }
 
         /// <summary>
-        /// JObject.Parse throws on a response that is not a JSON object, including an empty string.
+        /// A response that is not a JSON object, including an empty string, is taken as the failed
+        /// request WebService reports, and its connection error is shown.
         /// </summary>
         private void parse(string response, CommonData commonData)
         {
-            JObject json = JObject.Parse(response);
+            JObject json;
+            try
+            {
+                json = JObject.Parse(response);
+            }
+            catch (Newtonsoft.Json.JsonReaderException)
+            {
+                json = JObject.FromObject(new { success = false, status = 1000, message = AppResources.fail_msg_connection_exception });
+            }
 
             if (json.TryGetValue("success", out JToken _value))
             {

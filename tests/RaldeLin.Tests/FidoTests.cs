@@ -120,6 +120,31 @@ namespace RaldeLin.Tests
         }
 
         [Fact]
+        public void PasswordlessLoginBrokenRepliesGiveConnectionError()
+        {
+            SignInAndRegister("E0001");
+            LogOut();
+            Type("E0001");
+            string failed = "1000 - " + Text("fail_msg_connection_exception");
+            foreach (var endpoint in new[] { "0e7fd0cb-13f8-4135-9a01-aaa4be2e3480", "mdev_authdevice" })
+            {
+                int seen = Alerts().Length;
+                try
+                {
+                    Server.Broken[endpoint] = endpoint.StartsWith("mdev_") ? "" : "<html><body>504 Gateway Timeout</body></html>";
+                    Tap(Text("fido_login"));
+                    AlertAfter(seen, failed);
+                    Assert.False(((BaseViewModel)Screen.BindingContext).IsLoadingViewVisible);
+                    Assert.IsType<LoginPage>(Screen);
+                }
+                finally
+                {
+                    Server.Broken.TryRemove(endpoint, out _);
+                }
+            }
+        }
+
+        [Fact]
         public void QrCodeWebLogin()
         {
             SignInAndRegister("E0001");

@@ -56,6 +56,42 @@ namespace RaldeLin.Tests
             Assert.Matches("^[0-9]{4}$", Server.VerifyCode("E0001"));
         }
 
+        [Fact]
+        public void BrokenRepliesGiveConnectionError()
+        {
+            string failed = Text("fail_msg_connection_exception");
+            Start();
+            Type("E0001");
+            try
+            {
+                Server.Broken["mdev_setverify"] = "<html><body>502 Bad Gateway</body></html>";
+                Tap(Text("confirm"));
+                Assert.Equal("1000-" + failed, NextAlert(0).Message);
+                Assert.False(((BaseViewModel)Screen.BindingContext).IsLoadingViewVisible);
+                Assert.IsType<LoginPage>(Screen);
+            }
+            finally
+            {
+                Server.Broken.TryRemove("mdev_setverify", out _);
+            }
+
+            Tap(Text("confirm"));
+            WaitFor(() => Screen is VerifyPage);
+            Type(Server.VerifyCode("E0001"));
+            try
+            {
+                Server.Broken["mdev_authdevice"] = "";
+                Tap(Text("login"));
+                Assert.Equal(("ERROR", failed), (NextAlert(1).Title, NextAlert(1).Message));
+                Assert.False(((BaseViewModel)Screen.BindingContext).IsLoadingViewVisible);
+                Assert.IsType<VerifyPage>(Screen);
+            }
+            finally
+            {
+                Server.Broken.TryRemove("mdev_authdevice", out _);
+            }
+        }
+
         static void ChooseSite(string site)
         {
             AndroidDevice.DialogAnswer = null;
