@@ -51,11 +51,8 @@ namespace RaldeLin.Droid
                 {
                     case ScrollState.Idle:
                         // At the bottom when the last visible index reaches the total, e.g. 10 + 5
-                        // == 15 items.
-                        if (visibleItemCount + firstVisibleItem == totalItemCount)
-                        {
-                            talkRoomListView.IsBottom = true;
-                        }
+                        // == 15 items; resting anywhere else is not.
+                        talkRoomListView.IsBottom = visibleItemCount + firstVisibleItem == totalItemCount;
                         isFirstScroll = false;
                         break;
                     case ScrollState.Fling:

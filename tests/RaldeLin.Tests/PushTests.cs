@@ -329,6 +329,9 @@ namespace RaldeLin.Tests
             Talk("R001", "E9001", "Yes.");
             row = WaitFor(() => Rows().LastOrDefault(r => r.message == "Yes."));
             WaitFor(() => { lock (scrolledTo) { return scrolledTo.Contains(row); } });
+            // Scrolled up again after the list followed: it rests away from the bottom.
+            AndroidDevice.RunOnMainSync(() => list.ScrollTo(first, ScrollToPosition.Start, true));
+            Assert.False(list.IsBottom);
 
             var editor = Find<TalkRoomEditor>("editor");
             Type("one\ntwo");
