@@ -44,7 +44,7 @@ namespace RaldeLin
                 bytes = await client.GetByteArrayAsync(url);
             }
             // The cache keys on the part before "?" and keeps the version after "=".
-            if (url.Contains("?"))
+            if (url.Contains("?") && url.Split('?')[1].Contains("="))
             {
                 raldeLin.SetAppIconData(url, System.Convert.ToBase64String(bytes));
             }

@@ -100,7 +100,11 @@ namespace RaldeLin.Droid
 
             try
             {
-                JToken jToken = JToken.ReadFrom(new JsonTextReader(new System.IO.StreamReader(context.OpenFileInput(AUTH_PROCESS_FILE_NAME))));
+                JToken jToken;
+                using (JsonTextReader jsonTextReader = new JsonTextReader(new System.IO.StreamReader(context.OpenFileInput(AUTH_PROCESS_FILE_NAME))))
+                {
+                    jToken = JToken.ReadFrom(jsonTextReader);
+                }
                 string jsonData = jToken.ToString();
 
                 JObject jObject = JObject.Parse(jsonData);
@@ -122,18 +126,17 @@ namespace RaldeLin.Droid
         }
 
         /// <summary>
-        /// async void: callers cannot await or observe failures, so the file may not be written yet
-        /// when SetIsRegisteredAuthApp returns. The file is private to this app, unlike the shared
-        /// preferences.
+        /// The file is written before SetIsRegisteredAuthApp returns, and a failure reaches its
+        /// caller. The file is private to this app, unlike the shared preferences.
         /// </summary>
-        private async void saveIsRegisteredData()
+        private void saveIsRegisteredData()
         {
             JObject dataJO = new JObject();
             dataJO.Add(KEY_OF_IS_REGIETERED_AUTH, isRegisteredAuthApp);
 
             using (System.IO.StreamWriter outputStreamWriter = new System.IO.StreamWriter(activity.OpenFileOutput(AUTH_PROCESS_FILE_NAME, FileCreationMode.Private)))
             {
-                await outputStreamWriter.WriteLineAsync(dataJO.ToString()).ConfigureAwait(false);
+                outputStreamWriter.WriteLine(dataJO.ToString());
             }
         }
 
@@ -240,7 +243,7 @@ namespace RaldeLin.Droid
                 foreach (var property in jsonObject.Properties())
                 {
                     string propName = property.Name;
-                    if (propName.Equals(appId.Trim()))
+                    if (propName.Equals(appId?.Trim()))
                     {
 
                         JToken jToken = property.Value;
@@ -949,7 +952,8 @@ namespace RaldeLin.Droid
         /// <summary>
         /// Every call first deletes the cached files, so only one downloaded file is kept at a
         /// time. Uses the first non-null external cache dir, falling back to files/cache. The file
-        /// name is Base64-encoded, and errors come back as "Error:"+message instead of throwing.
+        /// name is Base64-encoded with '/' as '_', so it stays one name in that folder, and errors
+        /// come back as "Error:"+message instead of throwing.
         /// </summary>
         public static string GetFilePath(string fileName)
         {
@@ -970,7 +974,7 @@ namespace RaldeLin.Droid
                         }
                     }
                 }
-                fileName = getEncodeBase64String(fileName);
+                fileName = getEncodeBase64String(fileName).Replace('/', '_');
                 return System.IO.Path.Combine(path, fileName);
             }
             catch (Java.Lang.Exception e)
@@ -1421,14 +1425,14 @@ namespace RaldeLin.Droid
 
         /// <summary>
         /// Returns the cached icon only when the stored value begins with the requested version
-        /// plus "_". A url without "?" or an older version yields "". Example: stored "3_xyz" with
-        /// "?v=3" returns "xyz", and with "?v=4" returns "".
+        /// plus "_". A url without "?", a query without "=" or an older version yields "". Example:
+        /// stored "3_xyz" with "?v=3" returns "xyz", and with "?v=4" returns "".
         /// </summary>
         public static string GetAppIconData(string url)
         {
             if (!string.IsNullOrEmpty(url))
             {
-                if (url.Contains("?"))
+                if (url.Contains("?") && url.Split("?")[1].Contains("="))
                 {
                     string[] urlStrs = url.Split("?");
                     url = urlStrs[0];

@@ -524,8 +524,8 @@ namespace CompanyServer
             return new { comment.comment_id, comment.user_name, comment.content, comment.create_time, reply_count = comment.replys.Count, replys = comment.replys.Select(commentJson).ToList() };
         }
 
-        /// <summary>Downloads under .../appstorage/&lt;folder&gt;/: an app's file (see the top of this file),
-        /// its icon and screens; other paths there are 404. Null for any other path (a probe).</summary>
+        /// <summary>Downloads under .../appstorage/&lt;folder&gt;/ (the path unescaped, so file names may be
+        /// non-ASCII): an app's file (see the top of this file), its icon and screens; other paths there are 404. Null for any other path (a probe).</summary>
         Reply download(Uri uri)
         {
             string[] segments = uri.AbsolutePath.Split('/');
@@ -533,7 +533,7 @@ namespace CompanyServer
             {
                 return null;
             }
-            string path = string.Join("/", segments.Skip(3));
+            string path = Uri.UnescapeDataString(string.Join("/", segments.Skip(3)));
             var app = Apps.FirstOrDefault(a => (string)a["file_path"] == path);
             if (app != null)
             {

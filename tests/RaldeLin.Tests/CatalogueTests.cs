@@ -313,6 +313,26 @@ namespace RaldeLin.Tests
         }
 
         [Fact]
+        public void InstallOfAFileWhoseNameEncodesWithASlashFindsItsDownload()
+        {
+            // The download is kept under the Base64 of its file name: "行政.apk" gives "6KGM5pS/LmFwaw==".
+            Read(s => s.Apps.Single(a => (string)a["app_id"] == WINGHR)["file_path"] = "apk/行政.apk");
+            try
+            {
+                SignIn();
+                ShowTab(Text("hrga"));
+                TapInRow("WingHR", Text("install"));
+                WaitFor(() => RaldeLinUtility.GetGALRERIAApps().ContainsKey(WINGHR) || Alerts().Any(a => a.Title == "Error"), 15000);
+                Assert.Empty(Alerts().Where(a => a.Title == "Error").Select(a => a.Message));
+                Assert.Equal("2.3.1", RaldeLinUtility.GetGALRERIAApps()[WINGHR].versionName);
+            }
+            finally
+            {
+                Read(s => s.Apps.Single(a => (string)a["app_id"] == WINGHR)["file_path"] = "apk/WingHR.apk");
+            }
+        }
+
+        [Fact]
         public void InstallOnTheDetailPageTurnsTheButtonToOpenAndMovesTheAppIntoTheInstalledSection()
         {
             SignIn();
