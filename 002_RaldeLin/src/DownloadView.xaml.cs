@@ -19,7 +19,7 @@ namespace RaldeLin
             BindableProperty.Create("Progress", typeof(int), typeof(DownloadView), 0, BindingMode.TwoWay, null,
                 propertyChanged: OnProgressPropertyChanged);
 
-        static int _Total;
+        int _Total;
 
         public static void OnDownloadMessagePropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
@@ -29,24 +29,25 @@ namespace RaldeLin
         }
 
         /// <summary>
-        /// Total is held in a static field, so the last value set on any DownloadView is the one
-        /// every view divides by. Set it before Progress, because the labels only refresh on a
-        /// Progress change.
+        /// Each view divides by its own Total. Set it before Progress, because the labels only
+        /// refresh on a Progress change.
         /// </summary>
         public static void OnTotalPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            _Total = (int)newValue;
+            (bindable as DownloadView)._Total = (int)newValue;
         }
 
         public static void OnProgressPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             // Multiplying by 1.0 makes the divisions below floating point. For example, Progress
-            // 512 with Total 2048 gives a bar of 0.25, "25%" and "512 kb/2048 kb".
+            // 512 with Total 2048 gives a bar of 0.25, "25%" and "512 kb/2048 kb". Before a Total
+            // (0) the bar and percentage show 0.
             var numberValue = ((int)newValue) * 1.0;
             var downloadView = (bindable as DownloadView);
-            downloadView.progressBar.Progress = numberValue / _Total;
-            downloadView.lblProgress.Text = $"{(int)((numberValue * 100) / _Total)}%";
-            downloadView.lblProgressNember.Text = $"{numberValue} kb/{_Total} kb";
+            int total = downloadView._Total;
+            downloadView.progressBar.Progress = total == 0 ? 0 : numberValue / total;
+            downloadView.lblProgress.Text = $"{(total == 0 ? 0 : (int)((numberValue * 100) / total))}%";
+            downloadView.lblProgressNember.Text = $"{numberValue} kb/{total} kb";
         }
 
         public string DownloadMessage
