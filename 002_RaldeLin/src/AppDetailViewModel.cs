@@ -804,9 +804,9 @@ namespace RaldeLin
 				EMail = galreriaAppData.owner_mail;
                 IsTelVisible = !string.IsNullOrEmpty(galreriaAppData.owner_tel);
 				Tel = galreriaAppData.owner_tel;
-				// app_owner_empno must not be null here. The call button is hidden when the viewer
-				// is the developer.
-				IsPhoneVisible = !galreriaAppData.app_owner_empno.Equals(RaldeLinUtility.GetCommonData().empno);
+				// app_owner_empno may be null (no developer); the call button then shows. It is
+				// hidden when the viewer is the developer.
+				IsPhoneVisible = !RaldeLinUtility.GetCommonData().empno.Equals(galreriaAppData.app_owner_empno);
 
 				// The screenshots are sized from the divider line: two thirds of its width, with
 				// the height in the 988:576 ratio. For example, a 360-wide line gives 240 wide and
@@ -994,7 +994,8 @@ namespace RaldeLin
 
 			List<FavoriteData> favoriteDatas = RaldeLinUtility.GetFavoriteData();
 			// An app counts as a favourite if its id, name or alternate name matches the stored
-			// entry. Favourites saved under a name still match after an id change.
+			// entry. Favourites saved under a name still match after an id change. A stored entry
+			// may have no alternate name (null), which matches nothing.
 			foreach (FavoriteData favoriteData in favoriteDatas)
 			{
 				if (favoriteData.app_id.Equals(AppId))
@@ -1007,7 +1008,7 @@ namespace RaldeLin
 					showFavorite();
 					break;
 				}
-				else if (favoriteData.app_other_name.Equals(AppName))
+				else if (AppName.Equals(favoriteData.app_other_name))
 				{
 					showFavorite();
 					break;
@@ -1116,8 +1117,9 @@ namespace RaldeLin
 		private void clickFavoriteButton()
 		{
 			// The favourite state is read back from the icon file name. These names must stay in
-			// step with showFavorite and showNotFavorite.
-			if (FavoriteImage.Equals("icon_statusbar_favorite_red.png"))
+			// step with showFavorite and showNotFavorite. Before setFavorite ran (an app not
+			// installed) there is no icon, which reads as not a favourite.
+			if ("icon_statusbar_favorite_red.png".Equals(FavoriteImage))
 			{
 				clickFavorite();
 			}

@@ -641,8 +641,8 @@ namespace RaldeLin
         }
 
         /// <summary>
-        /// async void with no error handling. The result only reaches the platform service through
-        /// isUserInTW.
+        /// async void; isUserInTW handles every reply, a failed one included. The result only
+        /// reaches the platform service through isUserInTW.
         /// </summary>
         public static async void IsUserInTW()
         {
@@ -651,23 +651,28 @@ namespace RaldeLin
 
         /// <summary>
         /// Acts only when code is 0 and data is present. The bool is stored as the string "True" or
-        /// "False". Any other reply leaves the stored value unchanged. There is no try here, so a
-        /// malformed reply throws.
+        /// "False". Any other reply, a malformed one included, leaves the stored value unchanged.
         /// </summary>
         private static void isUserInTW(string json)
         {
-            var response = JObject.Parse(json);
-            if (response.TryGetValue("code", out var code))
+            try
             {
-                if (code.Value<Int32>() == 0)
+                var response = JObject.Parse(json);
+                if (response.TryGetValue("code", out var code))
                 {
-                    if (response.TryGetValue("data", out var data))
+                    if (code.Value<Int32>() == 0)
                     {
-                        bool tmp = data.Value<Boolean>();
+                        if (response.TryGetValue("data", out var data))
+                        {
+                            bool tmp = data.Value<Boolean>();
 
-                        DependencyService.Get<IRaldeLin>().SetIsUserInTW(tmp.ToString());
+                            DependencyService.Get<IRaldeLin>().SetIsUserInTW(tmp.ToString());
+                        }
                     }
                 }
+            }
+            catch (Exception)
+            {
             }
         }
 

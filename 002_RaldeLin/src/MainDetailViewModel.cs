@@ -1331,9 +1331,14 @@ namespace RaldeLin
                                     appListData.RightTitle = string.Format(Resources.AppResources.app_count, appListData.Count);
                                     if (appListData.Count == 0)
                                     {
-                                        // The emptied section's own entry (its old type) is
-                                        // dropped, so it is not reused as an insert target.
-                                        buttonTypeAppListData.Remove(oldButtonType);
+                                        // The emptied section's own entry is dropped, so it is
+                                        // not reused as an insert target. The item may already
+                                        // carry its new type (page 0 holds the same object), and
+                                        // that key may belong to an earlier section: it stays.
+                                        if (buttonTypeAppListData[oldButtonType] == appListData)
+                                        {
+                                            buttonTypeAppListData.Remove(oldButtonType);
+                                        }
                                         deleteAppListData = appListData;
                                         break;
                                     }

@@ -265,11 +265,12 @@ namespace RaldeLin
 
         /// <summary>
         /// The current icon name is the only favourite state, so both image names must match the
-        /// ones set in showFavorite and showNotFavorite.
+        /// ones set in showFavorite and showNotFavorite. No icon (the detail page of an app not
+        /// installed passes none) reads as not a favourite.
         /// </summary>
         private void clickFavoriteButton()
         {
-            if (FavoriteImage.Equals("icon_statusbar_favorite_red.png"))
+            if ("icon_statusbar_favorite_red.png".Equals(FavoriteImage))
             {
                 clickFavorite();
             } else

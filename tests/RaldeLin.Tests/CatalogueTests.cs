@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Android;
 using CarouselView.FormsPlugin.Abstractions;
+using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using Xunit;
 using static RaldeLin.Tests.AppHarness;
@@ -180,6 +181,33 @@ namespace RaldeLin.Tests
         static void TapScreenshot(int index)
         {
             Touch(AndroidDevice.ScreenElements().OfType<Image>().First(i => i.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => index.ToString().Equals(g.CommandParameter))));
+        }
+
+        /// <summary>
+        /// Sets a field of the server's record of this app; returns what it held.
+        /// </summary>
+        static JToken SetAppField(string appId, string field, JToken value)
+        {
+            return Read(s =>
+            {
+                var app = s.Apps.Single(a => (string)a["app_id"] == appId);
+                var old = app[field];
+                app[field] = value;
+                return old;
+            });
+        }
+
+        /// <summary>
+        /// Taps the favourite spot at the right of the detail status bar, whatever it shows.
+        /// </summary>
+        static void TapFavouriteSpot()
+        {
+            Touch(WaitFor(() => AndroidDevice.ScreenElements().OfType<DetailStatusBar>().Single().FindByName<Image>("iRight")));
+        }
+
+        static string FavouriteIcon()
+        {
+            return (AndroidDevice.ScreenElements().OfType<DetailStatusBar>().Single().FindByName<Image>("iRight").Source as FileImageSource)?.File;
         }
 
         static void Back()
@@ -520,6 +548,99 @@ namespace RaldeLin.Tests
             AndroidDevice.SecureSettings[Android.Provider.Settings.Secure.AndroidId] = "a1b2c3d4e5f60718";
             PullToRefresh();
             WaitFor(() => Read(s => s.Devices.Single(d => d.devicekey == deviceKey).devid) == "a1b2c3d4e5f60718");
+        }
+
+        [Fact]
+        public void AppWithoutDeveloperShowsItsDetailAndTheCall()
+        {
+            SignIn();
+            var owner = SetAppField(WINGHR, "app_owner_empno", JValue.CreateNull());
+            try
+            {
+                OpenWingHR();
+                Assert.Null(FindText("Dev Chen()"));
+                Assert.Contains(AndroidDevice.ScreenElements().OfType<Image>(), i => (i.Source as FileImageSource)?.File == "ic_phone.png");
+            }
+            finally
+            {
+                SetAppField(WINGHR, "app_owner_empno", owner);
+            }
+        }
+
+        [Fact]
+        public void FavouriteWithoutAlternateNameLeavesOtherAppsNotFavourite()
+        {
+            SignIn();
+            var otherName = SetAppField("Xp4RtV8nQ2c", "app_other_name", JValue.CreateNull());
+            try
+            {
+                InstallOnDevice("com.corp.expenses", "1.2.0", "Xp4RtV8nQ2c");
+                InstallOnDevice("com.corp.winghr", "2.3.1", WINGHR);
+                ShowTab(Text("hrga"));
+                TapRow("Expenses");
+                TapImage("icon_statusbar_favorite.png");
+                Assert.Null(Assert.Single(Platform.GetFavoriteData()).app_other_name);
+                Back();
+                OpenWingHR();
+                Assert.Equal("icon_statusbar_favorite.png", WaitFor(FavouriteIcon));
+            }
+            finally
+            {
+                SetAppField("Xp4RtV8nQ2c", "app_other_name", otherName);
+            }
+        }
+
+        [Fact]
+        public void FavouriteSpotOfAnAppNotInstalledAddsIt()
+        {
+            SignIn();
+            OpenWingHR();
+            Assert.Null(FavouriteIcon());
+            TapScreenshot(0);
+            WaitFor(() => Screen is PhotoListPage);
+            TapFavouriteSpot();
+            Assert.Equal("icon_statusbar_favorite_red.png", FavouriteIcon());
+            Back();
+            WaitFor(() => Screen is AppDetailPage);
+            TapFavouriteSpot();
+            Assert.Equal("icon_statusbar_favorite_red.png", FavouriteIcon());
+            Assert.Equal(WINGHR, Assert.Single(Platform.GetFavoriteData()).app_id);
+        }
+
+        [Fact]
+        public void AppGoingBackToWaitingJoinsTheWaitingSection()
+        {
+            SignIn();
+            InstallOnDevice("com.corp.expenses", "1.1.0", "Xp4RtV8nQ2c");
+            InstallOnDevice("com.corp.winghr", "2.3.1", WINGHR);
+            PullToRefresh();
+            WaitFor(() => ShowTab(Text("hrga")).SequenceEqual(new[] { Text("wait_for_update"), Count(1), "Expenses", "1.2.0", Text("update"), Text("installed_apps"), Count(1), "WingHR", "2.3.1", Text("launch") }));
+            OpenWingHR();
+            // An older WingHR replaces it while its page is open; the page shows Update on its return.
+            InstallOnDevice("com.corp.winghr", "2.3.0", WINGHR);
+            TapScreenshot(0);
+            WaitFor(() => Screen is PhotoListPage);
+            Back();
+            WaitFor(() => Screen is AppDetailPage && FindText(Text("update")) != null);
+            Back();
+            WaitFor(() => Screen.BindingContext is MainDetailViewModel);
+            Assert.Equal(new[] { Text("wait_for_update"), Count(2), "WingHR", "2.3.1", Text("update"), "Expenses", "1.2.0", Text("update") }, ListTexts());
+        }
+
+        [Fact]
+        public void BrokenRegionReplyLeavesTheAppRunning()
+        {
+            Server.Broken["70abbba3-8d5c-469e-85bc-ac4fdfc151a3"] = "<html><body>Bad gateway</body></html>";
+            try
+            {
+                SignIn();
+                Assert.Equal(new[] { Text("mis"), Count(1), "App Store", "1.0.0" }, ListTexts());
+                Assert.Empty(AndroidDevice.Crashes);
+            }
+            finally
+            {
+                Server.Broken.TryRemove("70abbba3-8d5c-469e-85bc-ac4fdfc151a3", out _);
+            }
         }
 
         // The rules the jobs rest on: the section of each button type (CanDownload is reached by
