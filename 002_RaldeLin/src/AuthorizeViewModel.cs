@@ -266,7 +266,7 @@ namespace RaldeLin
 
         /// <summary>
         /// With no "success" key, success stays false and status stays 0, which leads to the
-        /// connection-exception branch. JObject.Parse throws on a body that is not JSON.
+        /// connection-exception branch. A body that is not JSON is read as one with no keys.
         /// </summary>
         private void parse(string response, CommonData commonData)
         {
@@ -275,7 +275,15 @@ namespace RaldeLin
             bool success = false;
             int status = 0;
 
-            JObject joResponse = JObject.Parse(response);
+            JObject joResponse;
+            try
+            {
+                joResponse = JObject.Parse(response);
+            }
+            catch (Newtonsoft.Json.JsonReaderException)
+            {
+                joResponse = new JObject();
+            }
 
             JToken JsonResponse;
             if (joResponse.TryGetValue("success", out JsonResponse))
@@ -554,7 +562,16 @@ namespace RaldeLin
             string response = await AppStoreAPI.RegisterFidoCheckUser();
             HideLoadingView();
 
-            JObject joResponse = JObject.Parse(response);
+            // A reply that is empty or not JSON is shown as a failed request, "1000 - message".
+            JObject joResponse;
+            try
+            {
+                joResponse = JObject.Parse(response);
+            }
+            catch (Newtonsoft.Json.JsonReaderException)
+            {
+                joResponse = JObject.FromObject(new { code = 1000, message = RaldeLin.Resources.AppResources.fail_msg_connection_exception });
+            }
             JToken JsonResponse;
 
             int code = 0;
@@ -618,7 +635,15 @@ namespace RaldeLin
                     json = await AppStoreAPI.SaveFidoCredential(credentialId);
                     HideLoadingView();
 
-                    joResponse = JObject.Parse(json);
+                    // A reply that is empty or not JSON is shown as a failed request.
+                    try
+                    {
+                        joResponse = JObject.Parse(json);
+                    }
+                    catch (Newtonsoft.Json.JsonReaderException)
+                    {
+                        joResponse = JObject.FromObject(new { code = 1000, message = RaldeLin.Resources.AppResources.fail_msg_connection_exception });
+                    }
 
                     if (joResponse.TryGetValue("code", out JsonResponse))
                     {

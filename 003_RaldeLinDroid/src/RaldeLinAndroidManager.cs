@@ -425,8 +425,8 @@ namespace RaldeLin.Droid
 
         /// <summary>
         /// An existing favourite counts as the same if its id matches or either name matches either
-        /// name of the new item. Only the first such entry is replaced. The Equals calls throw if a
-        /// stored name is null.
+        /// name of the new item. Only the first such entry is replaced. A stored entry without an
+        /// alternate name (null) matches on its id and name only.
         /// </summary>
         private void addFavoriteData(FavoriteData favoriteData)
         {
@@ -439,7 +439,7 @@ namespace RaldeLin.Droid
                     break;
                 }
                 else if (data.app_name.Equals(favoriteData.app_name) || data.app_name.Equals(favoriteData.app_other_name)
-                    || data.app_other_name.Equals(favoriteData.app_name) || data.app_other_name.Equals(favoriteData.app_other_name))
+                    || data.app_other_name?.Equals(favoriteData.app_name) == true || data.app_other_name?.Equals(favoriteData.app_other_name) == true)
                 {
                     favoriteDataList.Remove(data);
                     break;
@@ -471,7 +471,7 @@ namespace RaldeLin.Droid
                     favoriteDataList.Remove(data);
                     break;
                 }
-                else if (data.app_other_name.Equals(appName))
+                else if (data.app_other_name?.Equals(appName) == true)
                 {
                     favoriteDataList.Remove(data);
                     break;

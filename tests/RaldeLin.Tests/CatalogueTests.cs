@@ -620,6 +620,10 @@ namespace RaldeLin.Tests
                 Back();
                 OpenWingHR();
                 Assert.Equal("icon_statusbar_favorite.png", WaitFor(FavouriteIcon));
+                TapImage("icon_statusbar_favorite.png");
+                Assert.Equal(new[] { "Expenses", "WingHR" }, Platform.GetFavoriteData().Select(f => f.app_name));
+                TapImage("icon_statusbar_favorite_red.png");
+                Assert.Equal("Expenses", Assert.Single(Platform.GetFavoriteData()).app_name);
             }
             finally
             {

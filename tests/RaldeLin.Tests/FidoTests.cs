@@ -99,8 +99,24 @@ namespace RaldeLin.Tests
             Start();
             SignInHere("E0001");
             int credentials = CredentialsOf("E0001");
+            // The check and the save answering an error page each give the connection error.
+            foreach (var endpoint in new[] { "13c78081-283e-4156-baf4-36fbb35b4af3", "9a22e8b7-77bd-4d12-af5f-5a0b7dd259de" })
+            {
+                int seen = Alerts().Length;
+                try
+                {
+                    Server.Broken[endpoint] = "<html><body>502 Bad Gateway</body></html>";
+                    Tap(Text("register_fido"));
+                    AlertAfter(seen, "1000 - " + Text("fail_msg_connection_exception"));
+                }
+                finally
+                {
+                    Server.Broken.TryRemove(endpoint, out _);
+                }
+            }
+            Assert.Equal(credentials, CredentialsOf("E0001"));
             Tap(Text("register_fido"));
-            AlertAfter(0, Text("register_success"));
+            AlertAfter(2, Text("register_success"));
             Assert.Equal(credentials + 1, CredentialsOf("E0001"));
             Assert.Null(FindText(Text("register_fido")));
             Tap(Text("confirm"));

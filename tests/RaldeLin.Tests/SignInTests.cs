@@ -90,6 +90,19 @@ namespace RaldeLin.Tests
             {
                 Server.Broken.TryRemove("mdev_authdevice", out _);
             }
+
+            try
+            {
+                Server.Broken["mdev_authorize"] = "<html><body>502 Bad Gateway</body></html>";
+                Tap(Text("login"));
+                WaitFor(() => Screen is AuthorizePage && FindText(failed) != null && FindText(Text("retry")) != null);
+            }
+            finally
+            {
+                Server.Broken.TryRemove("mdev_authorize", out _);
+            }
+            Tap(Text("retry"));
+            AuthorizeSucceeded();
         }
 
         static void ChooseSite(string site)
