@@ -361,7 +361,7 @@ namespace RaldeLin.Tests
         public void InstallOfAFileWhoseNameEncodesWithASlashFindsItsDownload()
         {
             // The download is kept under the Base64 of its file name: "行政.apk" gives "6KGM5pS/LmFwaw==".
-            Read(s => s.Apps.Single(a => (string)a["app_id"] == WINGHR)["file_path"] = "apk/行政.apk");
+            var filePath = SetAppField(WINGHR, "file_path", "apk/行政.apk");
             try
             {
                 SignIn();
@@ -373,7 +373,7 @@ namespace RaldeLin.Tests
             }
             finally
             {
-                Read(s => s.Apps.Single(a => (string)a["app_id"] == WINGHR)["file_path"] = "apk/WingHR.apk");
+                SetAppField(WINGHR, "file_path", filePath);
             }
         }
 
