@@ -275,15 +275,7 @@ namespace RaldeLin
             bool success = false;
             int status = 0;
 
-            JObject joResponse;
-            try
-            {
-                joResponse = JObject.Parse(response);
-            }
-            catch (Newtonsoft.Json.JsonReaderException)
-            {
-                joResponse = new JObject();
-            }
+            JObject joResponse = WebService.ParseReply(response, new { });
 
             JToken JsonResponse;
             if (joResponse.TryGetValue("success", out JsonResponse))
@@ -562,16 +554,7 @@ namespace RaldeLin
             string response = await AppStoreAPI.RegisterFidoCheckUser();
             HideLoadingView();
 
-            // A reply that is empty or not JSON is shown as a failed request, "1000 - message".
-            JObject joResponse;
-            try
-            {
-                joResponse = JObject.Parse(response);
-            }
-            catch (Newtonsoft.Json.JsonReaderException)
-            {
-                joResponse = JObject.FromObject(new { code = 1000, message = RaldeLin.Resources.AppResources.fail_msg_connection_exception });
-            }
+            JObject joResponse = WebService.ParseReply(response, new { code = 1000, message = RaldeLin.Resources.AppResources.fail_msg_connection_exception });
             JToken JsonResponse;
 
             int code = 0;
@@ -635,15 +618,7 @@ namespace RaldeLin
                     json = await AppStoreAPI.SaveFidoCredential(credentialId);
                     HideLoadingView();
 
-                    // A reply that is empty or not JSON is shown as a failed request.
-                    try
-                    {
-                        joResponse = JObject.Parse(json);
-                    }
-                    catch (Newtonsoft.Json.JsonReaderException)
-                    {
-                        joResponse = JObject.FromObject(new { code = 1000, message = RaldeLin.Resources.AppResources.fail_msg_connection_exception });
-                    }
+                    joResponse = WebService.ParseReply(json, new { code = 1000, message = RaldeLin.Resources.AppResources.fail_msg_connection_exception });
 
                     if (joResponse.TryGetValue("code", out JsonResponse))
                     {

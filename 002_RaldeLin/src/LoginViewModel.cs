@@ -437,15 +437,7 @@ namespace RaldeLin
 
             // A reply that is empty or not JSON (a timeout, a gateway's error page) is taken as the
             // failed request WebService reports, so both uses below show their connection error.
-            JObject jsonResult;
-            try
-            {
-                jsonResult = JObject.Parse(response);
-            }
-            catch (Newtonsoft.Json.JsonReaderException)
-            {
-                jsonResult = JObject.FromObject(new { success = false, status = 1000, message = AppResources.fail_msg_connection_exception });
-            }
+            JObject jsonResult = WebService.ParseReply(response, new { success = false, status = 1000, message = AppResources.fail_msg_connection_exception });
             JToken value;
             if (jsonResult.TryGetValue("success", out value))
             {
@@ -664,16 +656,7 @@ namespace RaldeLin
             String response = await AppStoreAPI.LoginFidoCheckUser(StaffNumber);
             HideLoadingView();
 
-            // A reply that is empty or not JSON is shown as a failed request, "1000 - message".
-            JObject jsonResult;
-            try
-            {
-                jsonResult = JObject.Parse(response);
-            }
-            catch (Newtonsoft.Json.JsonReaderException)
-            {
-                jsonResult = JObject.FromObject(new { code = 1000, message = AppResources.fail_msg_connection_exception });
-            }
+            JObject jsonResult = WebService.ParseReply(response, new { code = 1000, message = AppResources.fail_msg_connection_exception });
             int code = 0;
             JToken value;
             if (jsonResult.TryGetValue("code", out value))
@@ -755,15 +738,7 @@ namespace RaldeLin
                     commonData.downloadurl = vertifySiteData.DownloadUrl;
                     commonData.site = vertifySiteData.ServerSite;
 
-                    // A reply that is empty or not JSON is shown as a failed request.
-                    try
-                    {
-                        jsonResult = JObject.Parse(response);
-                    }
-                    catch (Newtonsoft.Json.JsonReaderException)
-                    {
-                        jsonResult = JObject.FromObject(new { success = false, status = 1000, message = AppResources.fail_msg_connection_exception });
-                    }
+                    jsonResult = WebService.ParseReply(response, new { success = false, status = 1000, message = AppResources.fail_msg_connection_exception });
                     if (jsonResult.TryGetValue("success", out value))
                     {
                         bool success = (bool)value;

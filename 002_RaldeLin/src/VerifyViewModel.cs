@@ -163,15 +163,7 @@ namespace RaldeLin
         /// </summary>
         private void parse(string response, CommonData commonData)
         {
-            JObject json;
-            try
-            {
-                json = JObject.Parse(response);
-            }
-            catch (Newtonsoft.Json.JsonReaderException)
-            {
-                json = JObject.FromObject(new { success = false, status = 1000, message = AppResources.fail_msg_connection_exception });
-            }
+            JObject json = WebService.ParseReply(response, new { success = false, status = 1000, message = AppResources.fail_msg_connection_exception });
 
             if (json.TryGetValue("success", out JToken _value))
             {

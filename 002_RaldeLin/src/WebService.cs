@@ -404,6 +404,22 @@ namespace RaldeLin
 			}
 		}
 
+		/// <summary>
+		/// The reply as JSON. One that is empty or not JSON (a timeout, a gateway's error page)
+		/// gives failed instead, so the caller shows it as the failed request it is.
+		/// </summary>
+		public static JObject ParseReply(string reply, object failed)
+		{
+			try
+			{
+				return JObject.Parse(reply);
+			}
+			catch (JsonReaderException)
+			{
+				return JObject.FromObject(failed);
+			}
+		}
+
 		static bool isTokenExpired(HttpResponseMessage response) {
 			if (response.Headers.Contains ("WWW-Authenticate")) {
 				var wwwAuthenticateList = response.Headers.GetValues ("WWW-Authenticate");
