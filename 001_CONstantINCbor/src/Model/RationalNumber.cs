@@ -72,8 +72,8 @@ namespace CO.Nstant.IN.Cbor.Model {
 				JniArgumentValue* __args = stackalloc JniArgumentValue [2];
 				// A null numerator or denominator is passed to Java as null. No check is made on
 				// the managed side.
-				__args [0] = new JniArgumentValue ((((object) numerator) == null) ? IntPtr.Zero : ((global::Java.Lang.Object) numerator).Handle);
-				__args [1] = new JniArgumentValue ((((object) denominator) == null) ? IntPtr.Zero : ((global::Java.Lang.Object) denominator).Handle);
+				__args [0] = new JniArgumentValue ((numerator == null) ? IntPtr.Zero : ((global::Java.Lang.Object) numerator).Handle);
+				__args [1] = new JniArgumentValue ((denominator == null) ? IntPtr.Zero : ((global::Java.Lang.Object) denominator).Handle);
 				// Allocation and the constructor call are split so the handle is set before the
 				// Java constructor runs for a managed subclass. Moving SetHandle after
 				// FinishCreateInstance would let Java call back into a peer that has no handle.

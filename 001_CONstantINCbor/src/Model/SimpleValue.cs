@@ -114,7 +114,7 @@ namespace CO.Nstant.IN.Cbor.Model {
 			try {
 				JniArgumentValue* __args = stackalloc JniArgumentValue [1];
 				// A null simpleValueType is sent to Java as null. No managed check is made.
-				__args [0] = new JniArgumentValue ((((object) simpleValueType) == null) ? global::System.IntPtr.Zero : ((global::Java.Lang.Object) simpleValueType).Handle);
+				__args [0] = new JniArgumentValue ((simpleValueType == null) ? global::System.IntPtr.Zero : ((global::Java.Lang.Object) simpleValueType).Handle);
 				// SetHandle must stay between Start and Finish so a managed subclass has its
 				// handle before the Java constructor runs.
 				var __r = _members.InstanceMethods.StartCreateInstance ("(Lco/nstant/in/cbor/model/SimpleValueType;)V", this.GetType (), __args);

@@ -79,7 +79,7 @@ namespace CO.Nstant.IN.Cbor.Model {
 			try {
 				JniArgumentValue* __args = stackalloc JniArgumentValue [1];
 				// A null specialType goes to Java as null. No managed check is made.
-				__args [0] = new JniArgumentValue ((((object) specialType) == null) ? global::System.IntPtr.Zero : ((global::Java.Lang.Object) specialType).Handle);
+				__args [0] = new JniArgumentValue ((specialType == null) ? global::System.IntPtr.Zero : ((global::Java.Lang.Object) specialType).Handle);
 				var __r = _members.InstanceMethods.StartCreateInstance ("(Lco/nstant/in/cbor/model/SpecialType;)V", this.GetType (), __args);
 				SetHandle (__r.Handle, JniHandleOwnership.TransferLocalRef);
 				_members.InstanceMethods.FinishCreateInstance ("(Lco/nstant/in/cbor/model/SpecialType;)V", this, __args);
