@@ -2,7 +2,7 @@ using System;
 using CO.Nstant.IN.Cbor;
 
 // Decodes the CBOR bytes given in hex on the command line and prints each item:
-// dotnet run --project 001_CONstantINCbor/example -- 8301820203
+// dotnet run --project 001_CONstantINCbor/example -- 8301820203820405
 try
 {
     var bytes = Convert.FromHexString(string.Concat(args).Replace(" ", ""));
