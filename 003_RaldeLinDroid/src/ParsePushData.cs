@@ -70,35 +70,29 @@ namespace RaldeLin.Droid
                         // notification below is shown either way.
                         if (App.GetApp() != null && App.currentPage != null)
                         {
-                            AuthInfoData authInfoData;
-                            {
-                                var getAuthInfoData = await accessTokenVerify(context);
-                                // Stops everything, including the notification, when no usable
-                                // token can be obtained.
-                                if ((authInfoData = getAuthInfoData) == null)
-                                    return;
-                            }
+                            AuthInfoData authInfoData = await accessTokenVerify(context);
+                            // Stops everything, including the notification, when no usable
+                            // token can be obtained.
+                            if (authInfoData == null)
+                                return;
 
-                            GALRERIAAppDetailData data2;
+                            // "/mdev_" is replaced with "/" in the domain before calling the
+                            // store API.
+                            GALRERIAAppDetailData appDetailData = await AppStoreAPI.GetAppInfo(authInfoData.commonData.domainname.Replace("/mdev_", "/"), authInfoData.appData.access_token, appUpdateData.app_id);
+                            if (appDetailData.code == 0)
                             {
-                                // "/mdev_" is replaced with "/" in the domain before calling the
-                                // store API.
-                                var getAppInfo = await AppStoreAPI.GetAppInfo(authInfoData.commonData.domainname.Replace("/mdev_", "/"), authInfoData.appData.access_token, appUpdateData.app_id);
-                                if ((data2 = getAppInfo).code == 0)
+                                if (App.pageName.Equals("MainPage"))
                                 {
-                                    if (App.pageName.Equals("MainPage"))
+                                    // Assumes the MainPage sits two parents above the current
+                                    // page; another layout makes this cast throw.
+                                    var mainPage = (MainPage)App.currentPage.Parent.Parent;
+                                    mainPage.RefreshAppList(appUpdateData.app_id);
+                                }
+                                else if (App.pageName.Equals("AppDetailPage"))
+                                {
+                                    if (((AppDetailPage)App.currentPage).GetAppId().Equals(appUpdateData.app_id))
                                     {
-                                        // Assumes the MainPage sits two parents above the current
-                                        // page; another layout makes this cast throw.
-                                        var mainPage = (MainPage)App.currentPage.Parent.Parent;
-                                        mainPage.RefreshAppList(appUpdateData.app_id);
-                                    }
-                                    else if (App.pageName.Equals("AppDetailPage"))
-                                    {
-                                        if (((AppDetailPage)App.currentPage).GetAppId().Equals(appUpdateData.app_id))
-                                        {
-                                            ((AppDetailPage)App.currentPage).GetAppInfo(appUpdateData.app_id);
-                                        }
+                                        ((AppDetailPage)App.currentPage).GetAppInfo(appUpdateData.app_id);
                                     }
                                 }
                             }
@@ -157,34 +151,28 @@ namespace RaldeLin.Droid
                 // ErrorData row so SetTalkMessage can retry it.
                 if (talkRoomData == null)
                 {
-                    AuthInfoData authInfoData;
-                    {
-                        var getAuthInfoData = await accessTokenVerify(context);
-                        if ((authInfoData = getAuthInfoData) == null)
-                            return;
-                    }
+                    AuthInfoData authInfoData = await accessTokenVerify(context);
+                    if (authInfoData == null)
+                        return;
 
-                    TalkRoomResponseData talkRoomRequestData;
+                    TalkRoomResponseData talkRoomResponseData = await AppStoreAPI.GetTalkRoom(authInfoData.commonData.domainname.Replace("/mdev_", "/"), authInfoData.appData.access_token, room_id);
+                    if (talkRoomResponseData.code == 0)
                     {
-                        var talkRoomRequest = await AppStoreAPI.GetTalkRoom(authInfoData.commonData.domainname.Replace("/mdev_", "/"), authInfoData.appData.access_token, room_id);
-                        if ((talkRoomRequestData = talkRoomRequest).code == 0)
-                        {
-                            talkRoomData = talkRoomRequestData.data;
-                            // New rooms start at zero unread; setTalkMessage then counts this
-                            // message.
-                            talkRoomData.no_read_count = 0;
-                            database.InsertTalkRoom(talkRoomData);
-                        }
-                        else
-                        {
-                            var errorData = new ErrorData();
-                            errorData.type = 0;
-                            errorData.empNo = pushData.empNo;
-                            errorData.status = pushData.status;
-                            errorData.room_id = room_id;
-                            errorData.message_id = message_id;
-                            App.Database.InsertError(errorData);
-                        }
+                        talkRoomData = talkRoomResponseData.data;
+                        // New rooms start at zero unread; setTalkMessage then counts this
+                        // message.
+                        talkRoomData.no_read_count = 0;
+                        database.InsertTalkRoom(talkRoomData);
+                    }
+                    else
+                    {
+                        var errorData = new ErrorData();
+                        errorData.type = 0;
+                        errorData.empNo = pushData.empNo;
+                        errorData.status = pushData.status;
+                        errorData.room_id = room_id;
+                        errorData.message_id = message_id;
+                        App.Database.InsertError(errorData);
                     }
                 }
 
@@ -201,25 +189,19 @@ namespace RaldeLin.Droid
         /// </summary>
         public static async void SetTalkMessage(Context context, ErrorData errorData, RaldeLinDatabase database)
         {
-            AuthInfoData authInfoData;
-            {
-                var getAuthInfoData = await accessTokenVerify(context);
-                if ((authInfoData = getAuthInfoData) == null)
-                    return;
-            }
+            AuthInfoData authInfoData = await accessTokenVerify(context);
+            if (authInfoData == null)
+                return;
 
-            TalkRoomResponseData talkRoomRequestData;
+            // This overload passes only room_id, unlike the call in talk.
+            TalkRoomResponseData talkRoomResponseData = await AppStoreAPI.GetTalkRoom(errorData.room_id);
+            if (talkRoomResponseData.code == 0)
             {
-                // This overload passes only room_id, unlike the call in talk.
-                var talkRoomRequest = await AppStoreAPI.GetTalkRoom(errorData.room_id);
-                if ((talkRoomRequestData = talkRoomRequest).code == 0)
-                {
-                    var talkRoomData = talkRoomRequestData.data;
-                    talkRoomData.no_read_count = 0;
-                    database.InsertTalkRoom(talkRoomData);
-                    setTalkMessage(context, errorData.empNo, errorData.room_id, errorData.message_id, database);
-                    database.DeleteError(errorData);
-                }
+                var talkRoomData = talkRoomResponseData.data;
+                talkRoomData.no_read_count = 0;
+                database.InsertTalkRoom(talkRoomData);
+                setTalkMessage(context, errorData.empNo, errorData.room_id, errorData.message_id, database);
+                database.DeleteError(errorData);
             }
         }
 
@@ -313,61 +295,58 @@ namespace RaldeLin.Droid
             postData.Append("&scope=identity");
             postData.Append("&access_token=").Append(WebUtility.UrlEncode(authInfoData.appData.access_token));
             string friendlyUrl = authInfoData.commonData.domainname + action;
-            string json;
+            string json = await AndroidWebService.PostData(friendlyUrl, authInfoData.appData.access_token, postData.ToString());
+            if (!string.IsNullOrEmpty(json))
             {
-                var postDataWithToken = await AndroidWebService.PostData(friendlyUrl, authInfoData.appData.access_token, postData.ToString());
-                if (!string.IsNullOrEmpty(json = postDataWithToken))
+                JObject jsonObject = JObject.Parse(json);
+                if (jsonObject.TryGetValue("success", out JToken success) && jsonObject.TryGetValue("status", out JToken status) && jsonObject.TryGetValue("message", out JToken message))
                 {
-                    JObject jsonObject = JObject.Parse(json);
-                    if (jsonObject.TryGetValue("success", out JToken success) && jsonObject.TryGetValue("status", out JToken status) && jsonObject.TryGetValue("message", out JToken message))
+                    // success and status are read as strings and parsed; a non-boolean or
+                    // non-integer value throws.
+                    var isSuccess = bool.Parse(success.Value<string>());
+                    var statusCode = int.Parse(status.Value<string>());
+                    var statusMessage = message.Value<string>();
+                    if (!isSuccess)
                     {
-                        // success and status are read as strings and parsed; a non-boolean or
-                        // non-integer value throws.
-                        var isSuccess = bool.Parse(success.Value<string>());
-                        var statusCode = int.Parse(status.Value<string>());
-                        var statusMessage = message.Value<string>();
-                        if (!isSuccess)
+                        switch (statusCode)
                         {
-                            switch (statusCode)
-                            {
-                                case 400:
-                                    break;
-                                case 403:
-                                    break;
-                                case 500:
-                                    break;
-                                case 300:
-                                    // 300 means the token must be refreshed with the refresh
-                                    // token.
-                                    return await updateTokenWithAppID(context, authInfoData);
-                                case 405:
-                                    string data = await authorize(context, authInfoData);
-                                    if (!string.IsNullOrEmpty(json = data))
+                            case 400:
+                                break;
+                            case 403:
+                                break;
+                            case 500:
+                                break;
+                            case 300:
+                                // 300 means the token must be refreshed with the refresh
+                                // token.
+                                return await updateTokenWithAppID(context, authInfoData);
+                            case 405:
+                                json = await authorize(context, authInfoData);
+                                if (!string.IsNullOrEmpty(json))
+                                {
+                                    jsonObject = JObject.Parse(json);
+                                    if (jsonObject.TryGetValue("success", out success) && jsonObject.TryGetValue("status", out status) && jsonObject.TryGetValue("message", out message))
                                     {
-                                        jsonObject = JObject.Parse(json);
-                                        if (jsonObject.TryGetValue("success", out success) && jsonObject.TryGetValue("status", out status) && jsonObject.TryGetValue("message", out message))
+                                        isSuccess = bool.Parse(success.Value<string>());
+                                        statusCode = int.Parse(status.Value<string>());
+                                        statusMessage = message.Value<string>();
+                                        if (isSuccess)
                                         {
-                                            isSuccess = bool.Parse(success.Value<string>());
-                                            statusCode = int.Parse(status.Value<string>());
-                                            statusMessage = message.Value<string>();
-                                            if (isSuccess)
-                                            {
-                                                authInfoData.appData.access_token = jsonObject["access_token"].Value<string>();
-                                                authInfoData.appData.refresh_token = jsonObject["refresh_token"].Value<string>();
-                                                RaldeLinAndroidManager.SetAppData(context, authInfoData.appData);
-                                                return RaldeLinAndroidManager.GetAuthInfoData(context);
-                                            }
+                                            authInfoData.appData.access_token = jsonObject["access_token"].Value<string>();
+                                            authInfoData.appData.refresh_token = jsonObject["refresh_token"].Value<string>();
+                                            RaldeLinAndroidManager.SetAppData(context, authInfoData.appData);
+                                            return RaldeLinAndroidManager.GetAuthInfoData(context);
                                         }
                                     }
-                                    break;
-                                default:
-                                    break;
-                            }
+                                }
+                                break;
+                            default:
+                                break;
                         }
-                        // Also reached after a failed 405 re-authorization, returning the
-                        // unchanged token.
-                        return authInfoData;
                     }
+                    // Also reached after a failed 405 re-authorization, returning the
+                    // unchanged token.
+                    return authInfoData;
                 }
             }
             return null;
@@ -379,67 +358,64 @@ namespace RaldeLin.Droid
         /// </summary>
         private static async Task<AuthInfoData> updateTokenWithAppID(Context context, AuthInfoData authInfoData)
         {
-            string json;
+            string json = await refresh(authInfoData);
+            if (!string.IsNullOrEmpty(json))
             {
-                var data = await refresh(authInfoData);
-                if (!string.IsNullOrEmpty(json = data))
+                JObject jsonObject = JObject.Parse(json);
+                if (jsonObject.TryGetValue("success", out JToken success) && jsonObject.TryGetValue("status", out JToken status) && jsonObject.TryGetValue("message", out JToken message))
                 {
-                    JObject jsonObject = JObject.Parse(json);
-                    if (jsonObject.TryGetValue("success", out JToken success) && jsonObject.TryGetValue("status", out JToken status) && jsonObject.TryGetValue("message", out JToken message))
+                    var isSuccess = bool.Parse(success.Value<string>());
+                    var statusCode = int.Parse(status.Value<string>());
+                    var statusMessage = message.Value<string>();
+                    if (isSuccess)
                     {
-                        var isSuccess = bool.Parse(success.Value<string>());
-                        var statusCode = int.Parse(status.Value<string>());
-                        var statusMessage = message.Value<string>();
-                        if (isSuccess)
+                        // A success flag alone is not enough; only status 200 stores the new
+                        // tokens.
+                        if (statusCode == 200)
                         {
-                            // A success flag alone is not enough; only status 200 stores the new
-                            // tokens.
-                            if (statusCode == 200)
-                            {
-                                authInfoData.appData.access_token = jsonObject["access_token"].Value<string>();
-                                authInfoData.appData.refresh_token = jsonObject["refresh_token"].Value<string>();
-                                RaldeLinAndroidManager.SetAppData(context, authInfoData.appData);
-                                return RaldeLinAndroidManager.GetAuthInfoData(context);
-                            }
+                            authInfoData.appData.access_token = jsonObject["access_token"].Value<string>();
+                            authInfoData.appData.refresh_token = jsonObject["refresh_token"].Value<string>();
+                            RaldeLinAndroidManager.SetAppData(context, authInfoData.appData);
+                            return RaldeLinAndroidManager.GetAuthInfoData(context);
                         }
-                        else
+                    }
+                    else
+                    {
+                        switch (statusCode)
                         {
-                            switch (statusCode)
-                            {
-                                case 400:
-                                    break;
-                                case 402:
-                                    break;
-                                case 403:
-                                    break;
-                                case 500:
-                                    break;
-                                case 401:
-                                    var data2 = await authorize(context, authInfoData);
-                                    if (!string.IsNullOrEmpty(json = data2))
+                            case 400:
+                                break;
+                            case 402:
+                                break;
+                            case 403:
+                                break;
+                            case 500:
+                                break;
+                            case 401:
+                                json = await authorize(context, authInfoData);
+                                if (!string.IsNullOrEmpty(json))
+                                {
+                                    jsonObject = JObject.Parse(json);
+                                    if (jsonObject.TryGetValue("success", out success) && jsonObject.TryGetValue("status", out status) && jsonObject.TryGetValue("message", out message))
                                     {
-                                        jsonObject = JObject.Parse(json);
-                                        if (jsonObject.TryGetValue("success", out success) && jsonObject.TryGetValue("status", out status) && jsonObject.TryGetValue("message", out message))
+                                        isSuccess = bool.Parse(success.Value<string>());
+                                        statusCode = int.Parse(status.Value<string>());
+                                        statusMessage = message.Value<string>();
+                                        if (isSuccess)
                                         {
-                                            isSuccess = bool.Parse(success.Value<string>());
-                                            statusCode = int.Parse(status.Value<string>());
-                                            statusMessage = message.Value<string>();
-                                            if (isSuccess)
-                                            {
-                                                authInfoData.appData.access_token = jsonObject["access_token"].Value<string>();
-                                                authInfoData.appData.refresh_token = jsonObject["refresh_token"].Value<string>();
-                                                // This branch saves through RaldeLinUtility, whereas
-                                                // the 405 path uses RaldeLinAndroidManager, then
-                                                // reads back through the Android manager.
-                                                RaldeLinUtility.SetAppData(authInfoData.appData);
-                                                return RaldeLinAndroidManager.GetAuthInfoData(context);
-                                            }
+                                            authInfoData.appData.access_token = jsonObject["access_token"].Value<string>();
+                                            authInfoData.appData.refresh_token = jsonObject["refresh_token"].Value<string>();
+                                            // This branch saves through RaldeLinUtility, whereas
+                                            // the 405 path uses RaldeLinAndroidManager, then
+                                            // reads back through the Android manager.
+                                            RaldeLinUtility.SetAppData(authInfoData.appData);
+                                            return RaldeLinAndroidManager.GetAuthInfoData(context);
                                         }
                                     }
-                                    break;
-                                default:
-                                    break;
-                            }
+                                }
+                                break;
+                            default:
+                                break;
                         }
                     }
                 }
@@ -457,8 +433,7 @@ namespace RaldeLin.Droid
             postData.Append("&scope=identity");
             postData.Append("&refresh_token=").Append(WebUtility.UrlEncode(authInfoData.appData.refresh_token));
             string friendlyUrl = authInfoData.commonData.domainname + action;
-            string result = await AndroidWebService.PostData(friendlyUrl, authInfoData.appData.access_token, postData.ToString());
-            return result;
+            return await AndroidWebService.PostData(friendlyUrl, authInfoData.appData.access_token, postData.ToString());
         }
 
         private static async Task<string> authorize(Context context, AuthInfoData authInfoData)
@@ -472,8 +447,7 @@ namespace RaldeLin.Droid
             postData.Append("&devicekey=").Append(WebUtility.UrlEncode(authInfoData.commonData.devicekey));
             postData.Append("&scope=identity");
             string friendlyUrl = authInfoData.commonData.domainname + action;
-            string result = await AndroidWebService.PostData(friendlyUrl, authInfoData.appData.access_token, postData.ToString());
-            return result;
+            return await AndroidWebService.PostData(friendlyUrl, authInfoData.appData.access_token, postData.ToString());
         }
     }
 }
