@@ -27,7 +27,7 @@ namespace RaldeLin.Droid
             ComponentName serviceComponent = new ComponentName(this, Class.FromType(typeof(MQTTJob)));
             // Runs again after 60 to 61 seconds. SetPersisted needs the boot-completed permission
             // to survive reboots.
-            JobInfo jobInfo = new JobInfo.Builder(17011742, serviceComponent)
+            JobInfo jobInfo = new JobInfo.Builder(PushUtils.MQTT_JOB_ID, serviceComponent)
                 .SetMinimumLatency(1000 * 60)               //delay time
                 .SetOverrideDeadline(1000 * 60 + 1000)      //max delay time
                 .SetRequiredNetworkType(NetworkType.Any)                // 不論行動網路或WiFi

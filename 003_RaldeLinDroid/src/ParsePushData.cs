@@ -131,7 +131,7 @@ namespace RaldeLin.Droid
                     talkMessageData = new TalkMessageData();
                     talkMessageData.room_id = room_id;
                     talkMessageData.message_id = message_id;
-                    talkMessageData.message_type = 0;
+                    talkMessageData.message_type = TalkMessageData.MessageType_Text;
                     isInsert = true;
                 }
                 talkMessageData.message = jsonObject.GetValue("message").Value<string>();

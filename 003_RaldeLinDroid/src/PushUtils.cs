@@ -15,7 +15,7 @@ namespace RaldeLin.Droid
     {
         private const string CHANNEL_ID = "RaldeLin";
         private const string WAIT_UPDATE_COUNT_TAG = "WaitUpdateCount";
-        private const int MQTT_JOB_ID = 17011742;
+        public const int MQTT_JOB_ID = 17011742;
 
         /// <summary>
         /// -1 until counted.
@@ -63,7 +63,7 @@ namespace RaldeLin.Droid
         private static void notify(Context context, string tag, string title, string text, Intent intent)
         {
             var notificationManager = (NotificationManager)context.GetSystemService(Context.NotificationService);
-            if ((int)Build.VERSION.SdkInt >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 notificationManager.CreateNotificationChannel(new NotificationChannel(CHANNEL_ID, "RaldeLin", NotificationImportance.Default));
             }

@@ -579,7 +579,7 @@ namespace RaldeLin.Droid
 
             this.getIgnoreBatteryOptimizationsPermissionDelegate = getIgnoreBatteryOptimizationsPermissionDelegate;
 
-            if ((int)Build.VERSION.SdkInt >= 24)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.N)
             {
                 PowerManager pm = (PowerManager)activity.GetSystemService(Context.PowerService);
                 if (!pm.IsIgnoringBatteryOptimizations(activity.PackageName))
@@ -1027,7 +1027,7 @@ namespace RaldeLin.Droid
                 Intent intent = new Intent(Intent.ActionView);
                 intent.AddFlags(Android.Content.ActivityFlags.NewTask);
                 intent.AddFlags(ActivityFlags.ReorderToFront);
-                if ((int)Build.VERSION.SdkInt >= 24)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.N)
                 {
                     var apkUri = FileProvider.GetUriForFile(GetActivity(), "com.galreria.auth.data.fileprovider", new Java.IO.File(filePath));
                     intent.AddFlags(ActivityFlags.GrantReadUriPermission);
