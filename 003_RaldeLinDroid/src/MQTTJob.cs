@@ -20,10 +20,10 @@ namespace RaldeLin.Droid
             App.SetLog("MQTTJob：OnStartJob");
             MQTTManager.Connect(this);
             App.SetLog("MQTTJob：Connect");
-            var jobService = (JobScheduler)GetSystemService(JobSchedulerService);
+            var jobScheduler = (JobScheduler)GetSystemService(JobSchedulerService);
             // Clears every job for this app, not just this one, so only a single pending job
             // remains.
-            jobService.CancelAll();
+            jobScheduler.CancelAll();
             ComponentName serviceComponent = new ComponentName(this, Class.FromType(typeof(MQTTJob)));
             // Runs again after 60 to 61 seconds. SetPersisted needs the boot-completed permission
             // to survive reboots.
@@ -33,7 +33,7 @@ namespace RaldeLin.Droid
                 .SetRequiredNetworkType(NetworkType.Any)                // 不論行動網路或WiFi
                 .SetPersisted(true)
                 .Build();
-            jobService.Schedule(jobInfo);
+            jobScheduler.Schedule(jobInfo);
             App.SetLog("MQTTJob：Schedule");
             return true;
         }

@@ -600,7 +600,7 @@ namespace RaldeLin.Droid
 
         private static Intent getIntentByPackageName(Context context, string packageName)
         {
-            return context.PackageManager.GetLaunchIntentForPackage(packageName); ;
+            return context.PackageManager.GetLaunchIntentForPackage(packageName);
         }
 
         private bool openAppByRedirectUri(string redirect_uri)
@@ -1137,8 +1137,7 @@ namespace RaldeLin.Droid
             try
             {
                 Java.Lang.Process process = runtime.Exec(new string[] { "/system/bin/ping", "-c", "1", domainName });
-                int ret = process.WaitFor();
-                return ret == 0;
+                return process.WaitFor() == 0;
             }
             catch (Java.Lang.Exception ex)
             {
@@ -1229,8 +1228,7 @@ namespace RaldeLin.Droid
 
             for (int i = ary.Length - 1; i >= 0; i--)
             {
-                // The cast to byte makes each part print as 0..255, never as a negative number.
-                strValue += ((byte)(ary[i] & 0xFF)).ToString();
+                strValue += ary[i].ToString();
                 if (i > 0)
                 {
                     strValue += ".";
@@ -1399,7 +1397,7 @@ namespace RaldeLin.Droid
         }
 
         /// <summary>
-        /// Throws FormatException? No: with no stored value it decodes "" and returns "".
+        /// With no stored value it decodes "" and returns "".
         /// </summary>
         public static string GetAppListData()
         {
