@@ -437,15 +437,15 @@ namespace RaldeLin
             slBottomBar.Children.Clear();
             Dictionary<string, InstalledData> installedDatas = RaldeLinUtility.GetInstalledDatas();
             List<GALRERIAAppData> INSTALLED = new List<GALRERIAAppData>();
-            List<GALRERIAAppData> FERTILIZER = new List<GALRERIAAppData>();
+            List<GALRERIAAppData> SUPPLY = new List<GALRERIAAppData>();
             List<GALRERIAAppData> PMRD = new List<GALRERIAAppData>();
+            List<GALRERIAAppData> QM = new List<GALRERIAAppData>();
             List<GALRERIAAppData> GPMC = new List<GALRERIAAppData>();
             List<GALRERIAAppData> BMIE = new List<GALRERIAAppData>();
             List<GALRERIAAppData> EHS = new List<GALRERIAAppData>();
             List<GALRERIAAppData> HRGA = new List<GALRERIAAppData>();
             List<GALRERIAAppData> MIS = new List<GALRERIAAppData>();
             List<GALRERIAAppData> CIM = new List<GALRERIAAppData>();
-            List<GALRERIAAppData> CATEGORY9 = new List<GALRERIAAppData>();
             List<GALRERIAAppData> OTHER = new List<GALRERIAAppData>();
             int waitUpdateCount = 0;
             foreach (GALRERIAAppData galreriaAppData in galreriaAppListData.data)
@@ -546,31 +546,31 @@ namespace RaldeLin
                         OTHER.Add(galreriaAppData);
                         break;
                     case 1:
-                        FERTILIZER.Add(galreriaAppData);
+                        SUPPLY.Add(galreriaAppData);
                         break;
                     case 2:
                         PMRD.Add(galreriaAppData);
                         break;
                     case 3:
-                        GPMC.Add(galreriaAppData);
+                        QM.Add(galreriaAppData);
                         break;
                     case 4:
-                        BMIE.Add(galreriaAppData);
+                        GPMC.Add(galreriaAppData);
                         break;
                     case 5:
-                        EHS.Add(galreriaAppData);
+                        BMIE.Add(galreriaAppData);
                         break;
                     case 6:
-                        HRGA.Add(galreriaAppData);
+                        EHS.Add(galreriaAppData);
                         break;
                     case 7:
-                        MIS.Add(galreriaAppData);
+                        HRGA.Add(galreriaAppData);
                         break;
                     case 8:
-                        CIM.Add(galreriaAppData);
+                        MIS.Add(galreriaAppData);
                         break;
                     case 9:
-                        CATEGORY9.Add(galreriaAppData);
+                        CIM.Add(galreriaAppData);
                         break;
                     default:
                         OTHER.Add(galreriaAppData);
@@ -592,15 +592,15 @@ namespace RaldeLin
             // other pages follow in the order listed. Code elsewhere that treats index 0 as the
             // installed page depends on this.
             setInstalledDataToPageData(INSTALLED);
-            setCategoryDataToPageData(CIM, 8);
-            setCategoryDataToPageData(MIS, 7);
-            setCategoryDataToPageData(FERTILIZER, 1);
-            setCategoryDataToPageData(CATEGORY9, 9);
+            setCategoryDataToPageData(MIS, 8);
+            setCategoryDataToPageData(HRGA, 7);
+            setCategoryDataToPageData(SUPPLY, 1);
+            setCategoryDataToPageData(CIM, 9);
             setCategoryDataToPageData(PMRD, 2);
-            setCategoryDataToPageData(GPMC, 3);
-            setCategoryDataToPageData(BMIE, 4);
-            setCategoryDataToPageData(EHS, 5);
-            setCategoryDataToPageData(HRGA, 6);
+            setCategoryDataToPageData(QM, 3);
+            setCategoryDataToPageData(GPMC, 4);
+            setCategoryDataToPageData(BMIE, 5);
+            setCategoryDataToPageData(EHS, 6);
             setCategoryDataToPageData(OTHER, 0);
             OnPropertyChanged("PageDatas");
             setTab();
@@ -981,24 +981,24 @@ namespace RaldeLin
             pageData.category = -1;
             if (INSTALLED.Count > 0)
             {
-                AppListData FERTILIZERAppListData = new AppListData();
-                FERTILIZERAppListData.LeftTitle = Resources.AppResources.supply;
+                AppListData SUPPLYAppListData = new AppListData();
+                SUPPLYAppListData.LeftTitle = Resources.AppResources.supply;
                 AppListData PMRDAppListData = new AppListData();
                 PMRDAppListData.LeftTitle = Resources.AppResources.pmrd;
+                AppListData QMAppListData = new AppListData();
+                QMAppListData.LeftTitle = Resources.AppResources.qm;
                 AppListData GPMCAppListData = new AppListData();
-                GPMCAppListData.LeftTitle = Resources.AppResources.qm;
+                GPMCAppListData.LeftTitle = Resources.AppResources.gpmc;
                 AppListData BMIEAppListData = new AppListData();
-                BMIEAppListData.LeftTitle = Resources.AppResources.gpmc;
+                BMIEAppListData.LeftTitle = Resources.AppResources.bmie;
                 AppListData EHSAppListData = new AppListData();
-                EHSAppListData.LeftTitle = Resources.AppResources.bmie;
+                EHSAppListData.LeftTitle = Resources.AppResources.ehs;
                 AppListData HRGAAppListData = new AppListData();
-                HRGAAppListData.LeftTitle = Resources.AppResources.ehs;
+                HRGAAppListData.LeftTitle = Resources.AppResources.hrga;
                 AppListData MISAppListData = new AppListData();
-                MISAppListData.LeftTitle = Resources.AppResources.hrga;
+                MISAppListData.LeftTitle = Resources.AppResources.mis;
                 AppListData CIMAppListData = new AppListData();
-                CIMAppListData.LeftTitle = Resources.AppResources.mis;
-                AppListData CATEGORY9AppListData = new AppListData();
-                CATEGORY9AppListData.LeftTitle = Resources.AppResources.cim;
+                CIMAppListData.LeftTitle = Resources.AppResources.cim;
                 AppListData OTHERAppListData = new AppListData();
                 OTHERAppListData.LeftTitle = Resources.AppResources.other;
                 foreach (GALRERIAAppData galreriaAppData in INSTALLED)
@@ -1017,7 +1017,7 @@ namespace RaldeLin
                     }
                     else if (galreriaAppData.category == 1)
                     {
-                        FERTILIZERAppListData.Add(galreriaAppData);
+                        SUPPLYAppListData.Add(galreriaAppData);
                     }
                     else if (galreriaAppData.category == 2)
                     {
@@ -1025,54 +1025,58 @@ namespace RaldeLin
                     }
                     else if (galreriaAppData.category == 3)
                     {
-                        GPMCAppListData.Add(galreriaAppData);
+                        QMAppListData.Add(galreriaAppData);
                     }
                     else if (galreriaAppData.category == 4)
                     {
-                        BMIEAppListData.Add(galreriaAppData);
+                        GPMCAppListData.Add(galreriaAppData);
                     }
                     else if (galreriaAppData.category == 5)
                     {
-                        EHSAppListData.Add(galreriaAppData);
+                        BMIEAppListData.Add(galreriaAppData);
                     }
                     else if (galreriaAppData.category == 6)
                     {
-                        HRGAAppListData.Add(galreriaAppData);
+                        EHSAppListData.Add(galreriaAppData);
                     }
                     else if (galreriaAppData.category == 7)
                     {
-                        MISAppListData.Add(galreriaAppData);
+                        HRGAAppListData.Add(galreriaAppData);
                     }
                     else if (galreriaAppData.category == 8)
                     {
-                        CIMAppListData.Add(galreriaAppData);
+                        MISAppListData.Add(galreriaAppData);
                     }
                     else if (galreriaAppData.category == 9)
                     {
-                        CATEGORY9AppListData.Add(galreriaAppData);
+                        CIMAppListData.Add(galreriaAppData);
                     }
                     else
                     {
                         OTHERAppListData.Add(galreriaAppData);
                     }
                 }
-                FERTILIZERAppListData.RightTitle = string.Format(Resources.AppResources.app_count, FERTILIZERAppListData.Count);
+                SUPPLYAppListData.RightTitle = string.Format(Resources.AppResources.app_count, SUPPLYAppListData.Count);
                 PMRDAppListData.RightTitle = string.Format(Resources.AppResources.app_count, PMRDAppListData.Count);
+                QMAppListData.RightTitle = string.Format(Resources.AppResources.app_count, QMAppListData.Count);
                 GPMCAppListData.RightTitle = string.Format(Resources.AppResources.app_count, GPMCAppListData.Count);
                 BMIEAppListData.RightTitle = string.Format(Resources.AppResources.app_count, BMIEAppListData.Count);
                 EHSAppListData.RightTitle = string.Format(Resources.AppResources.app_count, EHSAppListData.Count);
                 HRGAAppListData.RightTitle = string.Format(Resources.AppResources.app_count, HRGAAppListData.Count);
                 MISAppListData.RightTitle = string.Format(Resources.AppResources.app_count, MISAppListData.Count);
                 CIMAppListData.RightTitle = string.Format(Resources.AppResources.app_count, CIMAppListData.Count);
-                CATEGORY9AppListData.RightTitle = string.Format(Resources.AppResources.app_count, CATEGORY9AppListData.Count);
                 OTHERAppListData.RightTitle = string.Format(Resources.AppResources.app_count, OTHERAppListData.Count);
-                if (FERTILIZERAppListData.Count != 0)
+                if (SUPPLYAppListData.Count != 0)
                 {
-                    pageData.data.Add(FERTILIZERAppListData);
+                    pageData.data.Add(SUPPLYAppListData);
                 }
                 if (PMRDAppListData.Count != 0)
                 {
                     pageData.data.Add(PMRDAppListData);
+                }
+                if (QMAppListData.Count != 0)
+                {
+                    pageData.data.Add(QMAppListData);
                 }
                 if (GPMCAppListData.Count != 0)
                 {
@@ -1097,10 +1101,6 @@ namespace RaldeLin
                 if (CIMAppListData.Count != 0)
                 {
                     pageData.data.Add(CIMAppListData);
-                }
-                if (CATEGORY9AppListData.Count != 0)
-                {
-                    pageData.data.Add(CATEGORY9AppListData);
                 }
                 if (OTHERAppListData.Count != 0)
                 {
