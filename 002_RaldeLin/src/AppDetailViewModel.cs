@@ -638,34 +638,34 @@ namespace RaldeLin
 			// Unknown category numbers fall back to the same title as category 0.
 			switch (category)
 			{
-				case 0:
+				case App.Category_Other:
 					Title = AppResources.other;
 					break;
-				case 1:
+				case App.Category_Supply:
 					Title = AppResources.supply;
 					break;
-				case 2:
+				case App.Category_PMRD:
 					Title = AppResources.pmrd;
 					break;
-				case 3:
+				case App.Category_QM:
 					Title = AppResources.qm;
 					break;
-				case 4:
+				case App.Category_GPMC:
 					Title = AppResources.gpmc;
 					break;
-				case 5:
+				case App.Category_BMIE:
 					Title = AppResources.bmie;
 					break;
-				case 6:
+				case App.Category_EHS:
 					Title = AppResources.ehs;
 					break;
-				case 7:
+				case App.Category_HRGA:
 					Title = AppResources.hrga;
 					break;
-				case 8:
+				case App.Category_MIS:
 					Title = AppResources.mis;
 					break;
-				case 9:
+				case App.Category_CIM:
 					Title = AppResources.cim;
 					break;
 				default:

@@ -542,34 +542,34 @@ namespace RaldeLin
                 // An unknown category falls into OTHER, the same as category 0.
                 switch (galreriaAppData.category)
                 {
-                    case 0:
+                    case App.Category_Other:
                         OTHER.Add(galreriaAppData);
                         break;
-                    case 1:
+                    case App.Category_Supply:
                         SUPPLY.Add(galreriaAppData);
                         break;
-                    case 2:
+                    case App.Category_PMRD:
                         PMRD.Add(galreriaAppData);
                         break;
-                    case 3:
+                    case App.Category_QM:
                         QM.Add(galreriaAppData);
                         break;
-                    case 4:
+                    case App.Category_GPMC:
                         GPMC.Add(galreriaAppData);
                         break;
-                    case 5:
+                    case App.Category_BMIE:
                         BMIE.Add(galreriaAppData);
                         break;
-                    case 6:
+                    case App.Category_EHS:
                         EHS.Add(galreriaAppData);
                         break;
-                    case 7:
+                    case App.Category_HRGA:
                         HRGA.Add(galreriaAppData);
                         break;
-                    case 8:
+                    case App.Category_MIS:
                         MIS.Add(galreriaAppData);
                         break;
-                    case 9:
+                    case App.Category_CIM:
                         CIM.Add(galreriaAppData);
                         break;
                     default:
@@ -592,16 +592,16 @@ namespace RaldeLin
             // other pages follow in the order listed. Code elsewhere that treats index 0 as the
             // installed page depends on this.
             setInstalledDataToPageData(INSTALLED);
-            setCategoryDataToPageData(MIS, 8);
-            setCategoryDataToPageData(HRGA, 7);
-            setCategoryDataToPageData(SUPPLY, 1);
-            setCategoryDataToPageData(CIM, 9);
-            setCategoryDataToPageData(PMRD, 2);
-            setCategoryDataToPageData(QM, 3);
-            setCategoryDataToPageData(GPMC, 4);
-            setCategoryDataToPageData(BMIE, 5);
-            setCategoryDataToPageData(EHS, 6);
-            setCategoryDataToPageData(OTHER, 0);
+            setCategoryDataToPageData(MIS, App.Category_MIS);
+            setCategoryDataToPageData(HRGA, App.Category_HRGA);
+            setCategoryDataToPageData(SUPPLY, App.Category_Supply);
+            setCategoryDataToPageData(CIM, App.Category_CIM);
+            setCategoryDataToPageData(PMRD, App.Category_PMRD);
+            setCategoryDataToPageData(QM, App.Category_QM);
+            setCategoryDataToPageData(GPMC, App.Category_GPMC);
+            setCategoryDataToPageData(BMIE, App.Category_BMIE);
+            setCategoryDataToPageData(EHS, App.Category_EHS);
+            setCategoryDataToPageData(OTHER, App.Category_Other);
             OnPropertyChanged("PageDatas");
             setTab();
             // This is the first build, or no tab was selected, so the view starts on the installed
@@ -1011,43 +1011,43 @@ namespace RaldeLin
                     {
                         galreriaAppData.buttonType = -1;
                     }
-                    if (galreriaAppData.category == 0)
+                    if (galreriaAppData.category == App.Category_Other)
                     {
                         OTHERAppListData.Add(galreriaAppData);
                     }
-                    else if (galreriaAppData.category == 1)
+                    else if (galreriaAppData.category == App.Category_Supply)
                     {
                         SUPPLYAppListData.Add(galreriaAppData);
                     }
-                    else if (galreriaAppData.category == 2)
+                    else if (galreriaAppData.category == App.Category_PMRD)
                     {
                         PMRDAppListData.Add(galreriaAppData);
                     }
-                    else if (galreriaAppData.category == 3)
+                    else if (galreriaAppData.category == App.Category_QM)
                     {
                         QMAppListData.Add(galreriaAppData);
                     }
-                    else if (galreriaAppData.category == 4)
+                    else if (galreriaAppData.category == App.Category_GPMC)
                     {
                         GPMCAppListData.Add(galreriaAppData);
                     }
-                    else if (galreriaAppData.category == 5)
+                    else if (galreriaAppData.category == App.Category_BMIE)
                     {
                         BMIEAppListData.Add(galreriaAppData);
                     }
-                    else if (galreriaAppData.category == 6)
+                    else if (galreriaAppData.category == App.Category_EHS)
                     {
                         EHSAppListData.Add(galreriaAppData);
                     }
-                    else if (galreriaAppData.category == 7)
+                    else if (galreriaAppData.category == App.Category_HRGA)
                     {
                         HRGAAppListData.Add(galreriaAppData);
                     }
-                    else if (galreriaAppData.category == 8)
+                    else if (galreriaAppData.category == App.Category_MIS)
                     {
                         MISAppListData.Add(galreriaAppData);
                     }
-                    else if (galreriaAppData.category == 9)
+                    else if (galreriaAppData.category == App.Category_CIM)
                     {
                         CIMAppListData.Add(galreriaAppData);
                     }

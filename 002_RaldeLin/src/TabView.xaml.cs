@@ -64,61 +64,61 @@ namespace RaldeLin
                     lblTab.Text = AppResources.user;
                     break;
 
-                case 0:
+                case App.Category_Other:
                     imageSource = "icon_other_grey.png";
                     iTab.Source = imageSource;
                     lblTab.Text = AppResources.other;
                     break;
 
-                case 1:
+                case App.Category_Supply:
                     imageSource = "icon_supply_grey.png";
                     iTab.Source = imageSource;
                     lblTab.Text = AppResources.supply;
                     break;
 
-                case 2:
+                case App.Category_PMRD:
                     imageSource = "icon_pmrd_grey.png";
                     iTab.Source = imageSource;
                     lblTab.Text = AppResources.pmrd;
                     break;
 
-                case 3:
+                case App.Category_QM:
                     imageSource = "icon_qm_grey.png";
                     iTab.Source = imageSource;
                     lblTab.Text = AppResources.qm;
                     break;
 
-                case 4:
+                case App.Category_GPMC:
                     imageSource = "icon_gpmc_grey.png";
                     iTab.Source = imageSource;
                     lblTab.Text = AppResources.gpmc;
                     break;
 
-                case 5:
+                case App.Category_BMIE:
                     imageSource = "icon_bmie_grey.png";
                     iTab.Source = imageSource;
                     lblTab.Text = AppResources.bmie;
                     break;
 
-                case 6:
+                case App.Category_EHS:
                     imageSource = "icon_ehs_grey.png";
                     iTab.Source = imageSource;
                     lblTab.Text = AppResources.ehs;
                     break;
 
-                case 7:
+                case App.Category_HRGA:
                     imageSource = "icon_hrga_grey.png";
                     iTab.Source = imageSource;
                     lblTab.Text = AppResources.hrga;
                     break;
 
-                case 8:
+                case App.Category_MIS:
                     imageSource = "icon_mis_grey.png";
                     iTab.Source = imageSource;
                     lblTab.Text = AppResources.mis;
                     break;
 
-                case 9:
+                case App.Category_CIM:
                     imageSource = "icon_cim_grey.png";
                     iTab.Source = imageSource;
                     lblTab.Text = AppResources.cim;
