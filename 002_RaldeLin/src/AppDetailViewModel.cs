@@ -722,13 +722,13 @@ namespace RaldeLin
                         {
                             // The buttonType codes are 0 update, 1 launch and 2 install. They are
                             // the same numbers sent with "ChangeButtonStatus" in setButtonStatus.
-                            galreriaAppData.buttonType = 1;
+                            galreriaAppData.buttonType = App.ButtonType_Installed;
                             ButtonText = AppResources.launch;
 							ButtonImage = "button_green.png";
                         }
                         else
                         {
-                            galreriaAppData.buttonType = 2;
+                            galreriaAppData.buttonType = App.ButtonType_NotInstall;
                             ButtonText = AppResources.install;
 							ButtonImage = "button_red.png";
 						}
@@ -737,13 +737,13 @@ namespace RaldeLin
                     {
                         if (galreriaAppDetailData.mapp_current_version.Contains("Error"))
                         {
-                            galreriaAppData.buttonType = 2;
+                            galreriaAppData.buttonType = App.ButtonType_NotInstall;
                             ButtonText = AppResources.install;
 							ButtonImage = "button_red.png";
 						}
                         else if (!isInstalled)
                         {
-                            galreriaAppData.buttonType = 2;
+                            galreriaAppData.buttonType = App.ButtonType_NotInstall;
                             ButtonText = AppResources.install;
 							ButtonImage = "button_red.png";
 						}
@@ -754,20 +754,20 @@ namespace RaldeLin
                             // is offered. Only an equal-length mismatch offers Update.
                             if (galreriaAppDetailData.mapp_current_version.Split('.').Length != galreriaAppData.app_version.Split('.').Length)
                             {
-                                galreriaAppData.buttonType = 1;
+                                galreriaAppData.buttonType = App.ButtonType_Installed;
                                 ButtonText = AppResources.launch;
 								ButtonImage = "button_green.png";
 							}
                             else
                             {
-                                galreriaAppData.buttonType = 0;
+                                galreriaAppData.buttonType = App.ButtonType_WaitUpdate;
                                 ButtonText = AppResources.update;
 								ButtonImage = "button_blue.png";
 							}
                         }
                         else
                         {
-                            galreriaAppData.buttonType = 1;
+                            galreriaAppData.buttonType = App.ButtonType_Installed;
                             ButtonText = AppResources.launch;
 							ButtonImage = "button_green.png";
 						}
@@ -940,7 +940,7 @@ namespace RaldeLin
 				// state sends nothing.
 				if (!string.IsNullOrEmpty(ButtonText) && !ButtonText.Equals(AppResources.install))
 				{
-					MessagingCenter.Send(GetPage(), "ChangeButtonStatus", new object[] { galreriaAppData.app_id, 2 });
+					MessagingCenter.Send(GetPage(), "ChangeButtonStatus", new object[] { galreriaAppData.app_id, App.ButtonType_NotInstall });
 				}
 				ButtonText = AppResources.install;
 				ButtonImage = "button_red.png";
@@ -959,7 +959,7 @@ namespace RaldeLin
 
                 if (!string.IsNullOrEmpty(ButtonText) && !ButtonText.Equals(AppResources.launch))
                 {
-                    MessagingCenter.Send(GetPage(), "ChangeButtonStatus", new object[] { galreriaAppData.app_id, 1 });
+                    MessagingCenter.Send(GetPage(), "ChangeButtonStatus", new object[] { galreriaAppData.app_id, App.ButtonType_Installed });
                 }
                 ButtonText = AppResources.launch;
 				ButtonImage = "button_green.png";
@@ -978,7 +978,7 @@ namespace RaldeLin
 
 			if (!string.IsNullOrEmpty(ButtonText) && !ButtonText.Equals(AppResources.update))
 			{
-				MessagingCenter.Send(GetPage(), "ChangeButtonStatus", new object[] { galreriaAppData.app_id, 0 });
+				MessagingCenter.Send(GetPage(), "ChangeButtonStatus", new object[] { galreriaAppData.app_id, App.ButtonType_WaitUpdate });
 			}
 
 			ButtonText = AppResources.update;

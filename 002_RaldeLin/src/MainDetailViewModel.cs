@@ -503,11 +503,11 @@ namespace RaldeLin
                     }
                     if (hasApp)
                     {
-                        galreriaAppData.buttonType = 1;
+                        galreriaAppData.buttonType = App.ButtonType_Installed;
                     }
                     else
                     {
-                        galreriaAppData.buttonType = 2;
+                        galreriaAppData.buttonType = App.ButtonType_NotInstall;
                     }
                 }
                 // Installation is recorded only when it is new or the version changed. This avoids
@@ -529,11 +529,11 @@ namespace RaldeLin
                 }
                 // Types 1 and 0 both count as installed. Only type 0 adds to the waiting-update
                 // badge.
-                if (galreriaAppData.buttonType == 1 || galreriaAppData.buttonType == 0)
+                if (galreriaAppData.buttonType == App.ButtonType_Installed || galreriaAppData.buttonType == App.ButtonType_WaitUpdate)
                 {
                     DependencyService.Get<Interfaces.IFCM>().SubscribeToTopic(galreriaAppData.app_name);
                     INSTALLED.Add(galreriaAppData);
-                    if (galreriaAppData.buttonType == 0)
+                    if (galreriaAppData.buttonType == App.ButtonType_WaitUpdate)
                     {
                         waitUpdateCount++;
                     }
@@ -668,21 +668,21 @@ namespace RaldeLin
                     {
                         if (hasMapp)
                         {
-                            MAPPINXAppData.buttonType = 1;
-                            MAPPCNINXAppData.buttonType = 1;
+                            MAPPINXAppData.buttonType = App.ButtonType_Installed;
+                            MAPPCNINXAppData.buttonType = App.ButtonType_Installed;
                         }
                         else
                         {
-                            MAPPINXAppData.buttonType = 2;
-                            MAPPCNINXAppData.buttonType = 2;
+                            MAPPINXAppData.buttonType = App.ButtonType_NotInstall;
+                            MAPPCNINXAppData.buttonType = App.ButtonType_NotInstall;
                         }
                     }
                     else if (!mappStatusData.mapp_current_version.Contains("Error"))
                     {
                         if (!hasMapp)
                         {
-                            MAPPINXAppData.buttonType = 2;
-                            MAPPCNINXAppData.buttonType = 2;
+                            MAPPINXAppData.buttonType = App.ButtonType_NotInstall;
+                            MAPPCNINXAppData.buttonType = App.ButtonType_NotInstall;
                         }
                         else
                         {
@@ -693,26 +693,26 @@ namespace RaldeLin
                                 // different value is shown as waiting for update.
                                 if (mappStatusData.mapp_current_version.Split('.').Length != MAPPINXAppData.app_version.Split('.').Length)
                                 {
-                                    MAPPINXAppData.buttonType = 1;
-                                    MAPPCNINXAppData.buttonType = 1;
+                                    MAPPINXAppData.buttonType = App.ButtonType_Installed;
+                                    MAPPCNINXAppData.buttonType = App.ButtonType_Installed;
                                 }
                                 else
                                 {
-                                    MAPPINXAppData.buttonType = 0;
-                                    MAPPCNINXAppData.buttonType = 0;
+                                    MAPPINXAppData.buttonType = App.ButtonType_WaitUpdate;
+                                    MAPPCNINXAppData.buttonType = App.ButtonType_WaitUpdate;
                                 }
                             }
                             else
                             {
-                                MAPPINXAppData.buttonType = 1;
-                                MAPPCNINXAppData.buttonType = 1;
+                                MAPPINXAppData.buttonType = App.ButtonType_Installed;
+                                MAPPCNINXAppData.buttonType = App.ButtonType_Installed;
                             }
                         }
                     }
                     else
                     {
-                        MAPPINXAppData.buttonType = 2;
-                        MAPPCNINXAppData.buttonType = 2;
+                        MAPPINXAppData.buttonType = App.ButtonType_NotInstall;
+                        MAPPCNINXAppData.buttonType = App.ButtonType_NotInstall;
                     }
                     // The recording rules mirror the button rules. With a differing shape, the
                     // listed version is stored. With the same shape, the reported version is
@@ -1007,7 +1007,7 @@ namespace RaldeLin
                     // this and sees the -1. That is why the category pages add this app to the
                     // installed section only through their explicit -1 check. Calling the category
                     // builders before this method would change where the app appears.
-                    if (galreriaAppData.app_id.Equals("5833KPNxBYS") && galreriaAppData.buttonType == 1)
+                    if (galreriaAppData.app_id.Equals("5833KPNxBYS") && galreriaAppData.buttonType == App.ButtonType_Installed)
                     {
                         galreriaAppData.buttonType = -1;
                     }
@@ -1131,15 +1131,15 @@ namespace RaldeLin
                     // buttonType meaning: 2 = not installed, 1 = installed with a matching
                     // version, 0 = installed with a different version (waiting for update), -1 =
                     // only this one app id on the installed page.
-                    if (galreriaAppData.buttonType == 2)
+                    if (galreriaAppData.buttonType == App.ButtonType_NotInstall)
                     {
                         notInstallAppListData.Add(galreriaAppData);
                     }
-                    else if (galreriaAppData.buttonType == 1)
+                    else if (galreriaAppData.buttonType == App.ButtonType_Installed)
                     {
                         installAppListData.Add(galreriaAppData);
                     }
-                    else if (galreriaAppData.buttonType == 0)
+                    else if (galreriaAppData.buttonType == App.ButtonType_WaitUpdate)
                     {
                         waitUpdateAppListData.Add(galreriaAppData);
                     }
@@ -1193,7 +1193,7 @@ namespace RaldeLin
             }
             if (!isInstalled)
             {
-                return 2;
+                return App.ButtonType_NotInstall;
             }
             else
             {
@@ -1201,9 +1201,9 @@ namespace RaldeLin
                 // version is newer.
                 if (galreriaApps.ContainsKey(appId) && galreriaApps[appId].versionName.Equals(appVersion))
                 {
-                    return 1;
+                    return App.ButtonType_Installed;
                 }
-                return 0;
+                return App.ButtonType_WaitUpdate;
             }
         }
 
@@ -1363,17 +1363,17 @@ namespace RaldeLin
                                 AppListData newAppListData = new AppListData();
                                 newAppListData.Add(data);
                                 newAppListData.RightTitle = string.Format(Resources.AppResources.app_count, newAppListData.Count);
-                                if (buttonType == 0)
+                                if (buttonType == App.ButtonType_WaitUpdate)
                                 {
                                     newAppListData.LeftTitle = Resources.AppResources.wait_for_update;
                                     pageData.data.Insert(0, newAppListData);
                                 }
-                                else if (buttonType == 1)
+                                else if (buttonType == App.ButtonType_Installed)
                                 {
                                     newAppListData.LeftTitle = Resources.AppResources.installed_apps;
                                     // A new installed section goes after the waiting section if
                                     // one exists, and otherwise goes first.
-                                    if (buttonTypeAppListData.ContainsKey(0))
+                                    if (buttonTypeAppListData.ContainsKey(App.ButtonType_WaitUpdate))
                                     {
                                         pageData.data.Insert(1, newAppListData);
                                     }
@@ -1382,7 +1382,7 @@ namespace RaldeLin
                                         pageData.data.Insert(0, newAppListData);
                                     }
                                 }
-                                else if (buttonType == 2)
+                                else if (buttonType == App.ButtonType_NotInstall)
                                 {
                                     newAppListData.LeftTitle = Resources.AppResources.not_installed_apps;
                                     pageData.data.Add(newAppListData);

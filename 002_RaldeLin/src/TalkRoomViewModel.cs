@@ -372,7 +372,7 @@ namespace RaldeLin
             return new TalkMessageData()
             {
                 message = TimeFormat.GetTalkDateTime(dateTime),
-                message_type = 100,
+                message_type = TalkMessageData.MessageType_Date,
                 room_id = talkRoomData.room_id,
                 create_time = TimeFormat.GetUnixTimestamp(dateTime)
             };
@@ -383,7 +383,7 @@ namespace RaldeLin
             return new TalkMessageData()
             {
                 message = Resources.AppResources.no_read_message_toast,
-                message_type = 101,
+                message_type = TalkMessageData.MessageType_NoRead,
                 room_id = talkRoomData.room_id,
                 create_time = createTime
             };
@@ -553,7 +553,7 @@ namespace RaldeLin
                 CommonData commonData = RaldeLinUtility.GetCommonData();
                 TalkMessageData talkMessageData = new TalkMessageData();
                 talkMessageData.message = Message;
-                talkMessageData.message_type = 0;
+                talkMessageData.message_type = TalkMessageData.MessageType_Text;
                 talkMessageData.create_by = commonData.name + "(" + commonData.empno + ")";
                 talkMessageData.room_id = talkRoomData.room_id;
                 // Saved locally before sending so that _id is assigned and a failed send stays
