@@ -278,7 +278,7 @@ namespace RaldeLin
         /// manifest is handed to the system installer. On Android, the user confirms first, and the
         /// full url is kept in a field for downloadAPK.
         /// </summary>
-        public async void AskDownload(string appId, string appName, string appOtherName, string url, bool cancel9Close)
+        public async void AskDownload(string appId, string appName, string appOtherName, string url, bool cancelToClose)
         {
             url = RaldeLinUtility.GetDownloadUrl() + url;
             if (Device.RuntimePlatform == Device.iOS)
@@ -307,7 +307,7 @@ namespace RaldeLin
                     this.url = url;
                     downloadAPK();
                 }
-                else if (cancel9Close)
+                else if (cancelToClose)
                 {
                     RaldeLinUtility.CloseAPP();
                 }
@@ -838,17 +838,17 @@ namespace RaldeLin
                         setTab2();
                         return;
                     }
-                    else if (index == -2147483647)
+                    else if (index == int.MinValue + 1)
                     {
                         setTab1();
                         return;
                     }
-                    else if (index == 2147483646)
+                    else if (index == int.MaxValue - 1)
                     {
                         setTab3();
                         return;
                     }
-                    else if (index == -2147483646)
+                    else if (index == int.MinValue + 2)
                     {
                         setTab2();
                         return;
@@ -889,11 +889,11 @@ namespace RaldeLin
                         tabView.SetTabSelected(i);
                     }
                 }
-                TabView tabView2 = (TabView)slBottomBar.Children[4];
-                tabView2.IsVisible = true;
+                TabView moreTab = (TabView)slBottomBar.Children[4];
+                moreTab.IsVisible = true;
                 // Slot 4 becomes the "more" tab. It uses int.MaxValue as both index and category,
                 // so that no page matches it.
-                tabView2.SetIndexAndCategory(int.MaxValue, int.MaxValue);
+                moreTab.SetIndexAndCategory(int.MaxValue, int.MaxValue);
             }
         }
 
@@ -908,42 +908,42 @@ namespace RaldeLin
             // pages, pages 4–7 fill slots 1–4.
             if (PageDatas.Count <= 8)
             {
-                TabView tabView = (TabView)slBottomBar.Children[0];
-                tabView.IsVisible = true;
-                tabView.SetIndexAndCategory(int.MinValue, int.MinValue);
+                TabView backTab = (TabView)slBottomBar.Children[0];
+                backTab.IsVisible = true;
+                backTab.SetIndexAndCategory(int.MinValue, int.MinValue);
                 for (int i = 4; i < PageDatas.Count; i++)
                 {
-                    TabView tabView2 = (TabView)slBottomBar.Children[i - 3];
-                    tabView2.IsVisible = true;
+                    TabView tabView = (TabView)slBottomBar.Children[i - 3];
+                    tabView.IsVisible = true;
                     PageData pageData = PageDatas[i];
-                    tabView2.SetIndexAndCategory(i, pageData.category);
+                    tabView.SetIndexAndCategory(i, pageData.category);
                     if (i == PagePosition)
                     {
-                        tabView2.SetTabSelected(i);
+                        tabView.SetTabSelected(i);
                     }
                 }
             }
             else
             {
-                TabView tabView = (TabView)slBottomBar.Children[0];
-                tabView.IsVisible = true;
-                tabView.SetIndexAndCategory(-2147483647, -2147483647);
+                TabView backTab = (TabView)slBottomBar.Children[0];
+                backTab.IsVisible = true;
+                backTab.SetIndexAndCategory(int.MinValue + 1, int.MinValue + 1);
                 // With more than 8 pages, only pages 4–6 fit here. Slot 4 is kept for the forward
                 // tab.
                 for (int i = 4; i < 7; i++)
                 {
-                    TabView tabView2 = (TabView)slBottomBar.Children[i - 3];
-                    tabView2.IsVisible = true;
+                    TabView tabView = (TabView)slBottomBar.Children[i - 3];
+                    tabView.IsVisible = true;
                     PageData pageData = PageDatas[i];
-                    tabView2.SetIndexAndCategory(i, pageData.category);
+                    tabView.SetIndexAndCategory(i, pageData.category);
                     if (i == PagePosition)
                     {
-                        tabView2.SetTabSelected(i);
+                        tabView.SetTabSelected(i);
                     }
                 }
-                TabView tabView3 = (TabView)slBottomBar.Children[4];
-                tabView3.IsVisible = true;
-                tabView3.SetIndexAndCategory(2147483646, 2147483646);
+                TabView forwardTab = (TabView)slBottomBar.Children[4];
+                forwardTab.IsVisible = true;
+                forwardTab.SetIndexAndCategory(int.MaxValue - 1, int.MaxValue - 1);
             }
         }
 
@@ -954,21 +954,21 @@ namespace RaldeLin
                 TabView tabView = (TabView)slBottomBar.Children[i];
                 tabView.IsVisible = false;
             }
-            TabView tabView2 = (TabView)slBottomBar.Children[0];
-            tabView2.IsVisible = true;
-            tabView2.SetIndexAndCategory(-2147483646, -2147483646);
+            TabView backTab = (TabView)slBottomBar.Children[0];
+            backTab.IsVisible = true;
+            backTab.SetIndexAndCategory(int.MinValue + 2, int.MinValue + 2);
             // Page i goes to slot i-6. For example, with 10 pages, pages 7, 8 and 9 land in slots
             // 1, 2 and 3. The installed page plus ten category pages gives at most 11 pages, which
             // fills slots 1–4.
             for (int i = 7; i < PageDatas.Count; i++)
             {
-                TabView tabView3 = (TabView)slBottomBar.Children[i - 6];
-                tabView3.IsVisible = true;
+                TabView tabView = (TabView)slBottomBar.Children[i - 6];
+                tabView.IsVisible = true;
                 PageData pageData = PageDatas[i];
-                tabView3.SetIndexAndCategory(i, pageData.category);
+                tabView.SetIndexAndCategory(i, pageData.category);
                 if (i == PagePosition)
                 {
-                    tabView3.SetTabSelected(i);
+                    tabView.SetTabSelected(i);
                 }
             }
         }
@@ -1285,9 +1285,9 @@ namespace RaldeLin
                     if (i == 0)
                     {
                         bool isFind = false;
-                        foreach (AppListData array in pageData.data)
+                        foreach (AppListData appListData in pageData.data)
                         {
-                            foreach (GALRERIAAppData galreriaAppData in array)
+                            foreach (GALRERIAAppData galreriaAppData in appListData)
                             {
                                 if (galreriaAppData.app_id.Equals(appId))
                                 {
@@ -1424,9 +1424,9 @@ namespace RaldeLin
                 int buttonType = getButtonType(galreriaApps, galreriaAppDetailData.data.package_name, galreriaAppDetailData.data.redirect_uri, galreriaAppDetailData.data.app_id, galreriaAppDetailData.data.app_version);
                 foreach (PageData pageData in PageDatas)
                 {
-                    foreach (AppListData array in pageData.data)
+                    foreach (AppListData appListData in pageData.data)
                     {
-                        foreach (GALRERIAAppData galreriaAppData in array)
+                        foreach (GALRERIAAppData galreriaAppData in appListData)
                         {
                             if (galreriaAppData.app_id.Equals(appId))
                             {
