@@ -664,9 +664,7 @@ namespace RaldeLin
                     {
                         if (response.TryGetValue("data", out var data))
                         {
-                            bool tmp = data.Value<Boolean>();
-
-                            DependencyService.Get<IRaldeLin>().SetIsUserInTW(tmp.ToString());
+                            DependencyService.Get<IRaldeLin>().SetIsUserInTW(data.Value<Boolean>().ToString());
                         }
                     }
                 }

@@ -27,7 +27,7 @@ namespace RaldeLin
                 // default.
                 DependencyService.Get<IRaldeLin>().SetScreenBrightness((float) -1.0);
             } else if (Device.RuntimePlatform == Device.iOS) {
-                DependencyService.Get<IRaldeLin>().SetScreenBrightness((float) brightness);
+                DependencyService.Get<IRaldeLin>().SetScreenBrightness(brightness);
             }
 
             // Clear the app-wide page tracking before navigating away.

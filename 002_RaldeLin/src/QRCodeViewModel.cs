@@ -83,7 +83,7 @@ namespace RaldeLin
             }
             else if (Device.RuntimePlatform == Device.iOS)
             {
-                DependencyService.Get<IRaldeLin>().SetScreenBrightness((float)qrCodePage.brightness);
+                DependencyService.Get<IRaldeLin>().SetScreenBrightness(qrCodePage.brightness);
             }
             await GetPage().Navigation.PopAsync();
         }
