@@ -278,7 +278,7 @@ namespace RaldeLin
         /// manifest is handed to the system installer. On Android, the user confirms first, and the
         /// full url is kept in a field for downloadAPK.
         /// </summary>
-        public async void AskDownload(string appId, string appName, string appOtherName, string url, bool cancel9Close)
+        public async void AskDownload(string appId, string appName, string appOtherName, string url, bool cancelToClose)
         {
             url = RaldeLinUtility.GetDownloadUrl() + url;
             if (Device.RuntimePlatform == Device.iOS)
@@ -307,7 +307,7 @@ namespace RaldeLin
                     this.url = url;
                     downloadAPK();
                 }
-                else if (cancel9Close)
+                else if (cancelToClose)
                 {
                     RaldeLinUtility.CloseAPP();
                 }
@@ -437,15 +437,15 @@ namespace RaldeLin
             slBottomBar.Children.Clear();
             Dictionary<string, InstalledData> installedDatas = RaldeLinUtility.GetInstalledDatas();
             List<GALRERIAAppData> INSTALLED = new List<GALRERIAAppData>();
-            List<GALRERIAAppData> FERTILIZER = new List<GALRERIAAppData>();
+            List<GALRERIAAppData> SUPPLY = new List<GALRERIAAppData>();
             List<GALRERIAAppData> PMRD = new List<GALRERIAAppData>();
+            List<GALRERIAAppData> QM = new List<GALRERIAAppData>();
             List<GALRERIAAppData> GPMC = new List<GALRERIAAppData>();
             List<GALRERIAAppData> BMIE = new List<GALRERIAAppData>();
             List<GALRERIAAppData> EHS = new List<GALRERIAAppData>();
             List<GALRERIAAppData> HRGA = new List<GALRERIAAppData>();
             List<GALRERIAAppData> MIS = new List<GALRERIAAppData>();
             List<GALRERIAAppData> CIM = new List<GALRERIAAppData>();
-            List<GALRERIAAppData> CATEGORY9 = new List<GALRERIAAppData>();
             List<GALRERIAAppData> OTHER = new List<GALRERIAAppData>();
             int waitUpdateCount = 0;
             foreach (GALRERIAAppData galreriaAppData in galreriaAppListData.data)
@@ -503,11 +503,11 @@ namespace RaldeLin
                     }
                     if (hasApp)
                     {
-                        galreriaAppData.buttonType = 1;
+                        galreriaAppData.buttonType = App.ButtonType_Installed;
                     }
                     else
                     {
-                        galreriaAppData.buttonType = 2;
+                        galreriaAppData.buttonType = App.ButtonType_NotInstall;
                     }
                 }
                 // Installation is recorded only when it is new or the version changed. This avoids
@@ -529,11 +529,11 @@ namespace RaldeLin
                 }
                 // Types 1 and 0 both count as installed. Only type 0 adds to the waiting-update
                 // badge.
-                if (galreriaAppData.buttonType == 1 || galreriaAppData.buttonType == 0)
+                if (galreriaAppData.buttonType == App.ButtonType_Installed || galreriaAppData.buttonType == App.ButtonType_WaitUpdate)
                 {
                     DependencyService.Get<Interfaces.IFCM>().SubscribeToTopic(galreriaAppData.app_name);
                     INSTALLED.Add(galreriaAppData);
-                    if (galreriaAppData.buttonType == 0)
+                    if (galreriaAppData.buttonType == App.ButtonType_WaitUpdate)
                     {
                         waitUpdateCount++;
                     }
@@ -542,35 +542,35 @@ namespace RaldeLin
                 // An unknown category falls into OTHER, the same as category 0.
                 switch (galreriaAppData.category)
                 {
-                    case 0:
+                    case App.Category_Other:
                         OTHER.Add(galreriaAppData);
                         break;
-                    case 1:
-                        FERTILIZER.Add(galreriaAppData);
+                    case App.Category_Supply:
+                        SUPPLY.Add(galreriaAppData);
                         break;
-                    case 2:
+                    case App.Category_PMRD:
                         PMRD.Add(galreriaAppData);
                         break;
-                    case 3:
+                    case App.Category_QM:
+                        QM.Add(galreriaAppData);
+                        break;
+                    case App.Category_GPMC:
                         GPMC.Add(galreriaAppData);
                         break;
-                    case 4:
+                    case App.Category_BMIE:
                         BMIE.Add(galreriaAppData);
                         break;
-                    case 5:
+                    case App.Category_EHS:
                         EHS.Add(galreriaAppData);
                         break;
-                    case 6:
+                    case App.Category_HRGA:
                         HRGA.Add(galreriaAppData);
                         break;
-                    case 7:
+                    case App.Category_MIS:
                         MIS.Add(galreriaAppData);
                         break;
-                    case 8:
+                    case App.Category_CIM:
                         CIM.Add(galreriaAppData);
-                        break;
-                    case 9:
-                        CATEGORY9.Add(galreriaAppData);
                         break;
                     default:
                         OTHER.Add(galreriaAppData);
@@ -592,16 +592,16 @@ namespace RaldeLin
             // other pages follow in the order listed. Code elsewhere that treats index 0 as the
             // installed page depends on this.
             setInstalledDataToPageData(INSTALLED);
-            setCategoryDataToPageData(CIM, 8);
-            setCategoryDataToPageData(MIS, 7);
-            setCategoryDataToPageData(FERTILIZER, 1);
-            setCategoryDataToPageData(CATEGORY9, 9);
-            setCategoryDataToPageData(PMRD, 2);
-            setCategoryDataToPageData(GPMC, 3);
-            setCategoryDataToPageData(BMIE, 4);
-            setCategoryDataToPageData(EHS, 5);
-            setCategoryDataToPageData(HRGA, 6);
-            setCategoryDataToPageData(OTHER, 0);
+            setCategoryDataToPageData(MIS, App.Category_MIS);
+            setCategoryDataToPageData(HRGA, App.Category_HRGA);
+            setCategoryDataToPageData(SUPPLY, App.Category_Supply);
+            setCategoryDataToPageData(CIM, App.Category_CIM);
+            setCategoryDataToPageData(PMRD, App.Category_PMRD);
+            setCategoryDataToPageData(QM, App.Category_QM);
+            setCategoryDataToPageData(GPMC, App.Category_GPMC);
+            setCategoryDataToPageData(BMIE, App.Category_BMIE);
+            setCategoryDataToPageData(EHS, App.Category_EHS);
+            setCategoryDataToPageData(OTHER, App.Category_Other);
             OnPropertyChanged("PageDatas");
             setTab();
             // This is the first build, or no tab was selected, so the view starts on the installed
@@ -668,21 +668,21 @@ namespace RaldeLin
                     {
                         if (hasMapp)
                         {
-                            MAPPINXAppData.buttonType = 1;
-                            MAPPCNINXAppData.buttonType = 1;
+                            MAPPINXAppData.buttonType = App.ButtonType_Installed;
+                            MAPPCNINXAppData.buttonType = App.ButtonType_Installed;
                         }
                         else
                         {
-                            MAPPINXAppData.buttonType = 2;
-                            MAPPCNINXAppData.buttonType = 2;
+                            MAPPINXAppData.buttonType = App.ButtonType_NotInstall;
+                            MAPPCNINXAppData.buttonType = App.ButtonType_NotInstall;
                         }
                     }
                     else if (!mappStatusData.mapp_current_version.Contains("Error"))
                     {
                         if (!hasMapp)
                         {
-                            MAPPINXAppData.buttonType = 2;
-                            MAPPCNINXAppData.buttonType = 2;
+                            MAPPINXAppData.buttonType = App.ButtonType_NotInstall;
+                            MAPPCNINXAppData.buttonType = App.ButtonType_NotInstall;
                         }
                         else
                         {
@@ -693,26 +693,26 @@ namespace RaldeLin
                                 // different value is shown as waiting for update.
                                 if (mappStatusData.mapp_current_version.Split('.').Length != MAPPINXAppData.app_version.Split('.').Length)
                                 {
-                                    MAPPINXAppData.buttonType = 1;
-                                    MAPPCNINXAppData.buttonType = 1;
+                                    MAPPINXAppData.buttonType = App.ButtonType_Installed;
+                                    MAPPCNINXAppData.buttonType = App.ButtonType_Installed;
                                 }
                                 else
                                 {
-                                    MAPPINXAppData.buttonType = 0;
-                                    MAPPCNINXAppData.buttonType = 0;
+                                    MAPPINXAppData.buttonType = App.ButtonType_WaitUpdate;
+                                    MAPPCNINXAppData.buttonType = App.ButtonType_WaitUpdate;
                                 }
                             }
                             else
                             {
-                                MAPPINXAppData.buttonType = 1;
-                                MAPPCNINXAppData.buttonType = 1;
+                                MAPPINXAppData.buttonType = App.ButtonType_Installed;
+                                MAPPCNINXAppData.buttonType = App.ButtonType_Installed;
                             }
                         }
                     }
                     else
                     {
-                        MAPPINXAppData.buttonType = 2;
-                        MAPPCNINXAppData.buttonType = 2;
+                        MAPPINXAppData.buttonType = App.ButtonType_NotInstall;
+                        MAPPCNINXAppData.buttonType = App.ButtonType_NotInstall;
                     }
                     // The recording rules mirror the button rules. With a differing shape, the
                     // listed version is stored. With the same shape, the reported version is
@@ -838,17 +838,17 @@ namespace RaldeLin
                         setTab2();
                         return;
                     }
-                    else if (index == -2147483647)
+                    else if (index == int.MinValue + 1)
                     {
                         setTab1();
                         return;
                     }
-                    else if (index == 2147483646)
+                    else if (index == int.MaxValue - 1)
                     {
                         setTab3();
                         return;
                     }
-                    else if (index == -2147483646)
+                    else if (index == int.MinValue + 2)
                     {
                         setTab2();
                         return;
@@ -889,11 +889,11 @@ namespace RaldeLin
                         tabView.SetTabSelected(i);
                     }
                 }
-                TabView tabView2 = (TabView)slBottomBar.Children[4];
-                tabView2.IsVisible = true;
+                TabView moreTab = (TabView)slBottomBar.Children[4];
+                moreTab.IsVisible = true;
                 // Slot 4 becomes the "more" tab. It uses int.MaxValue as both index and category,
                 // so that no page matches it.
-                tabView2.SetIndexAndCategory(int.MaxValue, int.MaxValue);
+                moreTab.SetIndexAndCategory(int.MaxValue, int.MaxValue);
             }
         }
 
@@ -908,42 +908,42 @@ namespace RaldeLin
             // pages, pages 4–7 fill slots 1–4.
             if (PageDatas.Count <= 8)
             {
-                TabView tabView = (TabView)slBottomBar.Children[0];
-                tabView.IsVisible = true;
-                tabView.SetIndexAndCategory(int.MinValue, int.MinValue);
+                TabView backTab = (TabView)slBottomBar.Children[0];
+                backTab.IsVisible = true;
+                backTab.SetIndexAndCategory(int.MinValue, int.MinValue);
                 for (int i = 4; i < PageDatas.Count; i++)
                 {
-                    TabView tabView2 = (TabView)slBottomBar.Children[i - 3];
-                    tabView2.IsVisible = true;
+                    TabView tabView = (TabView)slBottomBar.Children[i - 3];
+                    tabView.IsVisible = true;
                     PageData pageData = PageDatas[i];
-                    tabView2.SetIndexAndCategory(i, pageData.category);
+                    tabView.SetIndexAndCategory(i, pageData.category);
                     if (i == PagePosition)
                     {
-                        tabView2.SetTabSelected(i);
+                        tabView.SetTabSelected(i);
                     }
                 }
             }
             else
             {
-                TabView tabView = (TabView)slBottomBar.Children[0];
-                tabView.IsVisible = true;
-                tabView.SetIndexAndCategory(-2147483647, -2147483647);
+                TabView backTab = (TabView)slBottomBar.Children[0];
+                backTab.IsVisible = true;
+                backTab.SetIndexAndCategory(int.MinValue + 1, int.MinValue + 1);
                 // With more than 8 pages, only pages 4–6 fit here. Slot 4 is kept for the forward
                 // tab.
                 for (int i = 4; i < 7; i++)
                 {
-                    TabView tabView2 = (TabView)slBottomBar.Children[i - 3];
-                    tabView2.IsVisible = true;
+                    TabView tabView = (TabView)slBottomBar.Children[i - 3];
+                    tabView.IsVisible = true;
                     PageData pageData = PageDatas[i];
-                    tabView2.SetIndexAndCategory(i, pageData.category);
+                    tabView.SetIndexAndCategory(i, pageData.category);
                     if (i == PagePosition)
                     {
-                        tabView2.SetTabSelected(i);
+                        tabView.SetTabSelected(i);
                     }
                 }
-                TabView tabView3 = (TabView)slBottomBar.Children[4];
-                tabView3.IsVisible = true;
-                tabView3.SetIndexAndCategory(2147483646, 2147483646);
+                TabView forwardTab = (TabView)slBottomBar.Children[4];
+                forwardTab.IsVisible = true;
+                forwardTab.SetIndexAndCategory(int.MaxValue - 1, int.MaxValue - 1);
             }
         }
 
@@ -954,21 +954,21 @@ namespace RaldeLin
                 TabView tabView = (TabView)slBottomBar.Children[i];
                 tabView.IsVisible = false;
             }
-            TabView tabView2 = (TabView)slBottomBar.Children[0];
-            tabView2.IsVisible = true;
-            tabView2.SetIndexAndCategory(-2147483646, -2147483646);
+            TabView backTab = (TabView)slBottomBar.Children[0];
+            backTab.IsVisible = true;
+            backTab.SetIndexAndCategory(int.MinValue + 2, int.MinValue + 2);
             // Page i goes to slot i-6. For example, with 10 pages, pages 7, 8 and 9 land in slots
             // 1, 2 and 3. The installed page plus ten category pages gives at most 11 pages, which
             // fills slots 1–4.
             for (int i = 7; i < PageDatas.Count; i++)
             {
-                TabView tabView3 = (TabView)slBottomBar.Children[i - 6];
-                tabView3.IsVisible = true;
+                TabView tabView = (TabView)slBottomBar.Children[i - 6];
+                tabView.IsVisible = true;
                 PageData pageData = PageDatas[i];
-                tabView3.SetIndexAndCategory(i, pageData.category);
+                tabView.SetIndexAndCategory(i, pageData.category);
                 if (i == PagePosition)
                 {
-                    tabView3.SetTabSelected(i);
+                    tabView.SetTabSelected(i);
                 }
             }
         }
@@ -981,24 +981,24 @@ namespace RaldeLin
             pageData.category = -1;
             if (INSTALLED.Count > 0)
             {
-                AppListData FERTILIZERAppListData = new AppListData();
-                FERTILIZERAppListData.LeftTitle = Resources.AppResources.supply;
+                AppListData SUPPLYAppListData = new AppListData();
+                SUPPLYAppListData.LeftTitle = Resources.AppResources.supply;
                 AppListData PMRDAppListData = new AppListData();
                 PMRDAppListData.LeftTitle = Resources.AppResources.pmrd;
+                AppListData QMAppListData = new AppListData();
+                QMAppListData.LeftTitle = Resources.AppResources.qm;
                 AppListData GPMCAppListData = new AppListData();
-                GPMCAppListData.LeftTitle = Resources.AppResources.qm;
+                GPMCAppListData.LeftTitle = Resources.AppResources.gpmc;
                 AppListData BMIEAppListData = new AppListData();
-                BMIEAppListData.LeftTitle = Resources.AppResources.gpmc;
+                BMIEAppListData.LeftTitle = Resources.AppResources.bmie;
                 AppListData EHSAppListData = new AppListData();
-                EHSAppListData.LeftTitle = Resources.AppResources.bmie;
+                EHSAppListData.LeftTitle = Resources.AppResources.ehs;
                 AppListData HRGAAppListData = new AppListData();
-                HRGAAppListData.LeftTitle = Resources.AppResources.ehs;
+                HRGAAppListData.LeftTitle = Resources.AppResources.hrga;
                 AppListData MISAppListData = new AppListData();
-                MISAppListData.LeftTitle = Resources.AppResources.hrga;
+                MISAppListData.LeftTitle = Resources.AppResources.mis;
                 AppListData CIMAppListData = new AppListData();
-                CIMAppListData.LeftTitle = Resources.AppResources.mis;
-                AppListData CATEGORY9AppListData = new AppListData();
-                CATEGORY9AppListData.LeftTitle = Resources.AppResources.cim;
+                CIMAppListData.LeftTitle = Resources.AppResources.cim;
                 AppListData OTHERAppListData = new AppListData();
                 OTHERAppListData.LeftTitle = Resources.AppResources.other;
                 foreach (GALRERIAAppData galreriaAppData in INSTALLED)
@@ -1007,72 +1007,76 @@ namespace RaldeLin
                     // this and sees the -1. That is why the category pages add this app to the
                     // installed section only through their explicit -1 check. Calling the category
                     // builders before this method would change where the app appears.
-                    if (galreriaAppData.app_id.Equals("5833KPNxBYS") && galreriaAppData.buttonType == 1)
+                    if (galreriaAppData.app_id.Equals("5833KPNxBYS") && galreriaAppData.buttonType == App.ButtonType_Installed)
                     {
                         galreriaAppData.buttonType = -1;
                     }
-                    if (galreriaAppData.category == 0)
+                    if (galreriaAppData.category == App.Category_Other)
                     {
                         OTHERAppListData.Add(galreriaAppData);
                     }
-                    else if (galreriaAppData.category == 1)
+                    else if (galreriaAppData.category == App.Category_Supply)
                     {
-                        FERTILIZERAppListData.Add(galreriaAppData);
+                        SUPPLYAppListData.Add(galreriaAppData);
                     }
-                    else if (galreriaAppData.category == 2)
+                    else if (galreriaAppData.category == App.Category_PMRD)
                     {
                         PMRDAppListData.Add(galreriaAppData);
                     }
-                    else if (galreriaAppData.category == 3)
+                    else if (galreriaAppData.category == App.Category_QM)
+                    {
+                        QMAppListData.Add(galreriaAppData);
+                    }
+                    else if (galreriaAppData.category == App.Category_GPMC)
                     {
                         GPMCAppListData.Add(galreriaAppData);
                     }
-                    else if (galreriaAppData.category == 4)
+                    else if (galreriaAppData.category == App.Category_BMIE)
                     {
                         BMIEAppListData.Add(galreriaAppData);
                     }
-                    else if (galreriaAppData.category == 5)
+                    else if (galreriaAppData.category == App.Category_EHS)
                     {
                         EHSAppListData.Add(galreriaAppData);
                     }
-                    else if (galreriaAppData.category == 6)
+                    else if (galreriaAppData.category == App.Category_HRGA)
                     {
                         HRGAAppListData.Add(galreriaAppData);
                     }
-                    else if (galreriaAppData.category == 7)
+                    else if (galreriaAppData.category == App.Category_MIS)
                     {
                         MISAppListData.Add(galreriaAppData);
                     }
-                    else if (galreriaAppData.category == 8)
+                    else if (galreriaAppData.category == App.Category_CIM)
                     {
                         CIMAppListData.Add(galreriaAppData);
-                    }
-                    else if (galreriaAppData.category == 9)
-                    {
-                        CATEGORY9AppListData.Add(galreriaAppData);
                     }
                     else
                     {
                         OTHERAppListData.Add(galreriaAppData);
                     }
                 }
-                FERTILIZERAppListData.RightTitle = string.Format(Resources.AppResources.app_count, FERTILIZERAppListData.Count);
+                SUPPLYAppListData.RightTitle = string.Format(Resources.AppResources.app_count, SUPPLYAppListData.Count);
                 PMRDAppListData.RightTitle = string.Format(Resources.AppResources.app_count, PMRDAppListData.Count);
+                QMAppListData.RightTitle = string.Format(Resources.AppResources.app_count, QMAppListData.Count);
                 GPMCAppListData.RightTitle = string.Format(Resources.AppResources.app_count, GPMCAppListData.Count);
                 BMIEAppListData.RightTitle = string.Format(Resources.AppResources.app_count, BMIEAppListData.Count);
                 EHSAppListData.RightTitle = string.Format(Resources.AppResources.app_count, EHSAppListData.Count);
                 HRGAAppListData.RightTitle = string.Format(Resources.AppResources.app_count, HRGAAppListData.Count);
                 MISAppListData.RightTitle = string.Format(Resources.AppResources.app_count, MISAppListData.Count);
                 CIMAppListData.RightTitle = string.Format(Resources.AppResources.app_count, CIMAppListData.Count);
-                CATEGORY9AppListData.RightTitle = string.Format(Resources.AppResources.app_count, CATEGORY9AppListData.Count);
                 OTHERAppListData.RightTitle = string.Format(Resources.AppResources.app_count, OTHERAppListData.Count);
-                if (FERTILIZERAppListData.Count != 0)
+                if (SUPPLYAppListData.Count != 0)
                 {
-                    pageData.data.Add(FERTILIZERAppListData);
+                    pageData.data.Add(SUPPLYAppListData);
                 }
                 if (PMRDAppListData.Count != 0)
                 {
                     pageData.data.Add(PMRDAppListData);
+                }
+                if (QMAppListData.Count != 0)
+                {
+                    pageData.data.Add(QMAppListData);
                 }
                 if (GPMCAppListData.Count != 0)
                 {
@@ -1097,10 +1101,6 @@ namespace RaldeLin
                 if (CIMAppListData.Count != 0)
                 {
                     pageData.data.Add(CIMAppListData);
-                }
-                if (CATEGORY9AppListData.Count != 0)
-                {
-                    pageData.data.Add(CATEGORY9AppListData);
                 }
                 if (OTHERAppListData.Count != 0)
                 {
@@ -1131,15 +1131,15 @@ namespace RaldeLin
                     // buttonType meaning: 2 = not installed, 1 = installed with a matching
                     // version, 0 = installed with a different version (waiting for update), -1 =
                     // only this one app id on the installed page.
-                    if (galreriaAppData.buttonType == 2)
+                    if (galreriaAppData.buttonType == App.ButtonType_NotInstall)
                     {
                         notInstallAppListData.Add(galreriaAppData);
                     }
-                    else if (galreriaAppData.buttonType == 1)
+                    else if (galreriaAppData.buttonType == App.ButtonType_Installed)
                     {
                         installAppListData.Add(galreriaAppData);
                     }
-                    else if (galreriaAppData.buttonType == 0)
+                    else if (galreriaAppData.buttonType == App.ButtonType_WaitUpdate)
                     {
                         waitUpdateAppListData.Add(galreriaAppData);
                     }
@@ -1193,7 +1193,7 @@ namespace RaldeLin
             }
             if (!isInstalled)
             {
-                return 2;
+                return App.ButtonType_NotInstall;
             }
             else
             {
@@ -1201,9 +1201,9 @@ namespace RaldeLin
                 // version is newer.
                 if (galreriaApps.ContainsKey(appId) && galreriaApps[appId].versionName.Equals(appVersion))
                 {
-                    return 1;
+                    return App.ButtonType_Installed;
                 }
-                return 0;
+                return App.ButtonType_WaitUpdate;
             }
         }
 
@@ -1285,9 +1285,9 @@ namespace RaldeLin
                     if (i == 0)
                     {
                         bool isFind = false;
-                        foreach (AppListData array in pageData.data)
+                        foreach (AppListData appListData in pageData.data)
                         {
-                            foreach (GALRERIAAppData galreriaAppData in array)
+                            foreach (GALRERIAAppData galreriaAppData in appListData)
                             {
                                 if (galreriaAppData.app_id.Equals(appId))
                                 {
@@ -1363,17 +1363,17 @@ namespace RaldeLin
                                 AppListData newAppListData = new AppListData();
                                 newAppListData.Add(data);
                                 newAppListData.RightTitle = string.Format(Resources.AppResources.app_count, newAppListData.Count);
-                                if (buttonType == 0)
+                                if (buttonType == App.ButtonType_WaitUpdate)
                                 {
                                     newAppListData.LeftTitle = Resources.AppResources.wait_for_update;
                                     pageData.data.Insert(0, newAppListData);
                                 }
-                                else if (buttonType == 1)
+                                else if (buttonType == App.ButtonType_Installed)
                                 {
                                     newAppListData.LeftTitle = Resources.AppResources.installed_apps;
                                     // A new installed section goes after the waiting section if
                                     // one exists, and otherwise goes first.
-                                    if (buttonTypeAppListData.ContainsKey(0))
+                                    if (buttonTypeAppListData.ContainsKey(App.ButtonType_WaitUpdate))
                                     {
                                         pageData.data.Insert(1, newAppListData);
                                     }
@@ -1382,7 +1382,7 @@ namespace RaldeLin
                                         pageData.data.Insert(0, newAppListData);
                                     }
                                 }
-                                else if (buttonType == 2)
+                                else if (buttonType == App.ButtonType_NotInstall)
                                 {
                                     newAppListData.LeftTitle = Resources.AppResources.not_installed_apps;
                                     pageData.data.Add(newAppListData);
@@ -1424,9 +1424,9 @@ namespace RaldeLin
                 int buttonType = getButtonType(galreriaApps, galreriaAppDetailData.data.package_name, galreriaAppDetailData.data.redirect_uri, galreriaAppDetailData.data.app_id, galreriaAppDetailData.data.app_version);
                 foreach (PageData pageData in PageDatas)
                 {
-                    foreach (AppListData array in pageData.data)
+                    foreach (AppListData appListData in pageData.data)
                     {
-                        foreach (GALRERIAAppData galreriaAppData in array)
+                        foreach (GALRERIAAppData galreriaAppData in appListData)
                         {
                             if (galreriaAppData.app_id.Equals(appId))
                             {
